@@ -1,0 +1,35 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// 闯铁路
+/// </summary>
+public class CrossTrigger : TriggerBase
+{
+    public static CrossEvent CrossEvent;
+    private const int Score = 2000;
+
+    public CrossTrigger()
+    {
+    }
+
+    #region Trigger
+
+    public override void InitTrigger()
+    {
+        Tags = new string[] { Tag.Player };
+    }
+
+    public override void Enter(GameObject obj)
+    {
+    }
+
+    public override void Exit(GameObject obj)
+    {
+        // Crossing while tumbling is not reported.
+        if (motorControl.MainAction != Action.Tumble && CrossEvent != null)
+            CrossEvent(obj, Score);
+    }
+
+    #endregion
+}

@@ -1,0 +1,71 @@
+using System;
+
+/// <summary>
+/// 获得骏○任务
+/// </summary>
+public class MotorCount : Task
+{
+    public MotorClass Class;
+
+    public MotorCount(MotorClass c)
+    {
+        Class = c;
+        count = 1;
+        taskType = TaskType.MotorCount;
+    }
+
+    public MotorCount(int c)
+    {
+        Class = (MotorClass)c;
+        taskType = TaskType.MotorCount;
+    }
+
+    public override bool equal(Task task)
+    {
+        bool isEqual = false;
+        if (taskType == task.taskType)
+        {
+            MotorCount __task = (MotorCount)task;
+            // MotorClass.Null in the goal accepts a motor of any class.
+            if (Class == MotorClass.Null || Class == __task.Class)
+            {
+                isEqual = true;
+            }
+        }
+        return isEqual;
+    }
+
+    public override bool finish(Task task)
+    {
+        this.count += task.count;
+        if (this.count >= total)
+        {
+            isFinish = true;
+        }
+        return isFinish;
+    }
+
+    public override string ToString()
+    {
+        return base.ToString();
+    }
+
+    public override string ToXML()
+    {
+        return null;
+    }
+
+    public override void SetDescription(string desc)
+    {
+        // The class name goes into the description only when the format string has a {1}
+        // placeholder.
+        if (desc.IndexOf("{1}") >= 0)
+        {
+            description = string.Format(desc, total, Class);
+        }
+        else
+        {
+            description = string.Format(desc, total);
+        }
+    }
+}

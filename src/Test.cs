@@ -1,0 +1,41 @@
+using UnityEngine;
+
+public class Test : MonoBehaviour
+{
+    int money = 0;
+    int sum = 0;
+    void OnGUI()
+    {
+        // int.Parse throws if the field holds text that is not a number.
+        money = int.Parse(GUILayout.TextField(money.ToString(), 20, GUILayout.Width(200)));
+        if (GUILayout.Button("计算"))
+        {
+            sum = Salary(money);
+        }
+        GUILayout.TextField(sum.ToString(), 20, GUILayout.Width(200));
+    }
+
+    /// <summary>
+    /// Example: 45000 leaves 25000 after the first 20000; that gives 400, then 300 and 400 for the
+    /// next two full 10000 steps, 1100 in all.
+    /// </summary>
+    int Salary(int money)
+    {
+        money = money - 20000;
+        int se = 0;
+        int xx = 2;
+        if (money >= 0)
+        {
+            se += 400;
+            while (money >= 0)
+            {
+                money -= 10000;
+                if (money >= 0)
+                {
+                    se += ++xx * 100;
+                }
+            }
+        }
+        return se;
+    }
+}
