@@ -82,6 +82,7 @@ public class GameUI
         InitGuider();
         InitHUD();
         InitOther();
+        InitDebugTool();
 
         // The notices run as a coroutine on MainUI because this class is not a MonoBehaviour and
         // cannot start coroutines itself.

@@ -219,8 +219,7 @@ public class ItemManager : MonoBehaviour
     {
         Item item = null;
         // Creates the type by name from the running assembly; unknown names return null.
-        string strPath = Assembly.GetExecutingAssembly().GetName().CodeBase;
-        object objTypeItem = Assembly.LoadFile(strPath).CreateInstance(typeName);
+        object objTypeItem = Assembly.GetExecutingAssembly().CreateInstance(typeName);
 
         if (objTypeItem != null)
         {

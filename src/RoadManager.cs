@@ -234,13 +234,13 @@ public class RoadManager : MonoBehaviour
                 // Order matters: DashArea reads Gene_Block, SpringBoard reads Gene_Block and
                 // Gene_DashArea, and Gate reads Gene_Item and Gene_SpringBoard, all set by the
                 // calls before them.
-                GenerateGold (Distance);
-                GenerateItem (Distance);
-                GenerateRoadBlock (Distance);
-                GenerateDashArea (Distance);
-                GenerateSpringBoard (Distance);
-                GenerateVehicle (Distance);
-                GenerateGate (Distance);
+                if (OpenGold) GenerateGold (Distance);
+                if (OpenItem) GenerateItem (Distance);
+                if (OpenBlock) GenerateRoadBlock (Distance);
+                if (OpenDashArea) GenerateDashArea (Distance);
+                if (OpenSpringBoard) GenerateSpringBoard (Distance);
+                if (OpenVehicle) GenerateVehicle (Distance);
+                if (OpenGate) GenerateGate (Distance);
             }
 
             // Stations are checked even on vice segments, so a level end is never skipped.
@@ -287,6 +287,9 @@ public class RoadManager : MonoBehaviour
                         LevelNext = (LevelType)Random.Range (0, 5);
                     else
                         LevelNext = LevelCurrent;
+                    //Debug面板設定的關卡優先
+                    if (DestineLevel != LevelType.Null)
+                        LevelNext = DestineLevel;
 
                     //判斷是否為換關卡
                     if (LevelCurrent != LevelNext)
