@@ -4,12 +4,13 @@ using UnityEngine;
 
 /// <summary>
 /// 对象池：按资源关键字保存实例，未激活的实例可再次取出。
-/// 实例随场景销毁，销毁的实例在取用时从池中移除。
+/// 实例随场景销毁，销毁的实例在取用时从池中移除；落在摄像机后方的实例在取用时回收。
 /// </summary>
 public class PoolManager : MonoBehaviour
 {
     private static Dictionary<string, List<GameObject>> Pools = new Dictionary<string, List<GameObject>>();
     private static PoolManager Self; //定时回收用的计时物体
+    private const int BehindDistance = 60; //路段长50，整段落在摄像机后方才回收
 
     #region 取对象
 
@@ -69,6 +70,19 @@ public class PoolManager : MonoBehaviour
         }
         //移除随场景销毁的实例
         pool.RemoveAll(obj => obj == null);
+        //落在摄像机后方的实例已经走过，回收
+        Camera camera = Camera.main;
+        if (camera != null)
+        {
+            float line = camera.transform.position.z - BehindDistance;
+            for (int i = 0, imax = pool.Count; i < imax; i++)
+            {
+                if (pool[i].activeSelf && pool[i].transform.position.z < line)
+                {
+                    pool[i].SetActive(false);
+                }
+            }
+        }
         return pool;
     }
 
