@@ -23,7 +23,7 @@ public static partial class Host
         Roads("Valley/Vice", "ValleyVice", 2, 0);
         Roads("Beach", "Beach", 2, 0);
         Roads("Bridge", "Bridge", 2, 0);
-        Roads("Pastoral", "Pastoral", 2, 1);
+        Roads("Pastoral", "Pastoral", 2, 2);
         Roads("Universe", "Universe", 2, 0);
 
         Gold("GateGold", 1);

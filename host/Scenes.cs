@@ -70,7 +70,7 @@ public static partial class Host
             At(ui, "Main/MotorWin/LvUpWin/" + att + "/Btn_Max/Ani").AddComponent<UIAnimation>();
         }
         At(ui, "Main/Option/Language/Option").AddComponent<UIPopupList>().items.AddRange(Enum.GetNames(typeof(Internation.Language)));
-        Hide(ui, "Main/Prompt", "Main/Option");
+        Hide(ui, "Main/Option");
     }
 
     static void GameScene()
@@ -89,6 +89,7 @@ public static partial class Host
 
         GameObject camera = MainCamera(new Vector3(0, 5, -10));
         CameraControl control = camera.AddComponent<CameraControl>();
+        control.isScale = true;
         control.NormalSky = new Material("NormalSky");
         control.UniverseSky = new Material("UniverseSky");
         camera.AddComponent<Skybox>();

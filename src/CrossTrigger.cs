@@ -26,9 +26,13 @@ public class CrossTrigger : TriggerBase
 
     public override void Exit(GameObject obj)
     {
-        // Crossing while tumbling is not reported.
-        if (motorControl.MainAction != Action.Tumble && CrossEvent != null)
-            CrossEvent(obj, Score);
+        // Crossing while tumbling neither scores nor is reported.
+        if (motorControl.MainAction != Action.Tumble)
+        {
+            player.score += Score;
+            if (CrossEvent != null)
+                CrossEvent(obj, Score);
+        }
     }
 
     #endregion

@@ -745,8 +745,8 @@ public class GameUI
         if (Mathf.Abs(xOffset) >= MinFingerOffset)
         {
             // The target sits at the bike. A finger to its left gives a positive offset, so it
-            // steers Right; a finger to its right steers Left.
-            ControlDirction d = xOffset > 0 ? ControlDirction.Right : ControlDirction.Left;
+            // steers Left; a finger to its right steers Right.
+            ControlDirction d = xOffset > 0 ? ControlDirction.Left : ControlDirction.Right;
             if (dirc != d)
             {
                 // On a change of direction, Null is sent first so the old direction is released

@@ -80,7 +80,7 @@ public class ShowCamera : MonoBehaviour
         }
         else
         {
-            iTween.RotateAdd(Target.gameObject, new Vector3(0, y, 0), ChangeTime);
+            iTween.RotateAdd(Target.gameObject, new Vector3(0, -angle, 0), ChangeTime);
         }
         isAuto = true;
     }

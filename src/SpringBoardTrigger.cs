@@ -28,6 +28,7 @@ public class SpringBoardTrigger : TriggerBase
     {
         // Leaving the board marks the motor as airborne before the jump is reported.
         motorControl.standGround = false;
+        player.score += Score;
         AudioManager.Play(ResourceManager.SO_Jump);
         if (JumpEvent != null)
             JumpEvent(obj, Score);

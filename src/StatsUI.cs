@@ -52,7 +52,7 @@ public class StatsUI  {
 	/// per tick. A score of 0 skips the loop.
 	/// </summary>
 	IEnumerator AddtionScore(){
-		float step=GameStats.Score/40;
+		float step=GameStats.Score/40f;
 		while(Score<GameStats.Score){
 			ScoreLab.text=Score.ToString("f0");
 			yield return new WaitForSeconds(AdditionRate);
@@ -82,7 +82,7 @@ public class StatsUI  {
 	/// Same 40-step count-up as the score, but with no sound per tick and no save.
 	/// </summary>
 	IEnumerator AddtionGold(){
-		float step=GameStats.Gold/40;
+		float step=GameStats.Gold/40f;
 		while(Gold<GameStats.Gold){
 			GoldLab.text=Gold.ToString("f0");
 			yield return new WaitForSeconds(AdditionRate);

@@ -140,6 +140,15 @@ public class TaskUI
     }
 
     /**
+     * 打开任务界面时按当前进度重新填充
+     */
+    public void Refresh()
+    {
+        SortTaskList(TaskManager.TasksDay, TaskDayUIs);
+        SortTaskList(TaskManager.Tasks, TaskUIs);
+    }
+
+    /**
 	 * 显示
 	 */
     public void ShowUI()

@@ -162,6 +162,7 @@ public class UIControl : UIController {
 					break;
 				case UILayout.Task:
 					ShowUI(new UIPlayTween[] {TaskWin}, null);
+					MenuUI.TaskUI.Refresh();
 
 					ShowCamera.ChangeCamera(0);
 					Mirror.SetActive(false);

@@ -1,6 +1,6 @@
 // Stands in for Unity's engine: plain physics. Rigidbodies move by their velocity each fixed step (no
-// gravity, no collision response); colliders are world axis-aligned boxes whose overlaps, beginning and
-// ending, give OnTriggerEnter/OnTriggerExit and OnCollisionEnter.
+// gravity, no collision response); colliders are world axis-aligned boxes (spheres round) whose overlaps,
+// beginning and ending, give OnTriggerEnter/OnTriggerExit and OnCollisionEnter.
 using System;
 using System.Collections.Generic;
 
@@ -195,6 +195,7 @@ namespace UnityEngine
                     Entry b = entries[j];
                     if (ReferenceEquals(a.root, b.root) || Ignored(a.layer, b.layer)) continue;
                     if (!(a.min.x < b.max.x && b.min.x < a.max.x && a.min.y < b.max.y && b.min.y < a.max.y)) continue;
+                    if (!Round(a, b) || !Round(b, a)) continue;
                     bool trigger = a.c.isTrigger || b.c.isTrigger;
                     if (!trigger && a.c.attachedRigidbody == null && b.c.attachedRigidbody == null) continue;
                     var key = a.c.id < b.c.id ? (a.c.id, b.c.id) : (b.c.id, a.c.id);
@@ -217,6 +218,17 @@ namespace UnityEngine
                 Tell(p.a, "OnCollisionEnter", new Collision { collider = p.b });
                 Tell(p.b, "OnCollisionEnter", new Collision { collider = p.a });
             }
+        }
+
+        /// <summary>A sphere overlaps only what comes nearer its centre than its radius.</summary>
+        static bool Round(Entry sphere, Entry other)
+        {
+            if (!(sphere.c is SphereCollider)) return true;
+            Vector3 centre = (sphere.min + sphere.max) * 0.5f;
+            Vector3 nearest = new Vector3(Mathf.Clamp(centre.x, other.min.x, other.max.x),
+                Mathf.Clamp(centre.y, other.min.y, other.max.y), Mathf.Clamp(centre.z, other.min.z, other.max.z));
+            float r = (sphere.max.x - sphere.min.x) * 0.5f;
+            return (nearest - centre).sqrMagnitude < r * r;
         }
 
         /// <summary>Sends to every script on the collider's object, disabled ones too (as Unity does).</summary>
