@@ -20,7 +20,7 @@ public static partial class Host
   send PATH METHOD     call a method on an object's scripts (the scene's own wiring)
   key KEY              press a key for one frame (Escape is the back key, Home, F1, Alpha1, Q...)
   tilt X               tilt the phone sideways (-1..1)
-  touch X Y            put a finger down at screen pixels X Y (1280 x 720)
+  touch X Y            put a finger down at screen pixels X Y (1280 x 720); press the widget under it with press
   untouch              lift the finger
   pause | resume       send the app away and back
   type TEXT            type into the GUI's text field

@@ -94,7 +94,7 @@ public static partial class Host
         control.UniverseSky = new Material("UniverseSky");
         camera.AddComponent<Skybox>();
         camera.AddComponent<GlobalFog>();
-        new GameObject("Sun").AddComponent<Light>().shadows = LightShadows.Hard;
+        new GameObject("Sun").AddComponent<Light>();
 
         GameObject ui = new GameObject("MainUI");
         MainUI main = ui.AddComponent<MainUI>();

@@ -29,7 +29,8 @@ public class GameManager : MonoBehaviour
 		Constraint.IgnoreLayer(Layer.Vehicle, Layer.Ground);
 		Constraint.IgnoreLayer(Layer.Vehicle, Layer.RoadBlock);
 		Constraint.IgnoreLayer(Layer.Vehicle, Layer.SpringBoard);
-		
+		//阴影设置
+		GameObject.Find("Sun").GetComponent<Light>().shadows = Data.UsersInfo.Shadow ? LightShadows.Hard : LightShadows.None;
 	}
 
 	//检查预设摩托是否已存在

@@ -195,6 +195,8 @@ public class MenuTests
             Assert.True(Saved(play).UsersInfo.Sound);
             Assert.Equal("每日任务于每天2:00更新。", Play.Text("MainUI/Main/TaskWin/Prompt/Desc"));
             Assert.Equal("Chinese", Play.Object(Option + "Language/Option").GetComponent<UIPopupList>().value);
+            play.Do("load Game");
+            Assert.Equal(LightShadows.None, Play.Object("Sun").GetComponent<Light>().shadows);
         }
     }
 
