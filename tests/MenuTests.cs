@@ -154,7 +154,7 @@ public class MenuTests
         play.Tap(Yes);
         Assert.Equal(17400, Data.UsersInfo.Gold);
         Assert.NotEqual(before, Play.Text(DayRow + "Desc"));
-        Assert.Single(TaskManager.TasksDay.Where(t => !ids.Contains(t.ID)));
+        Assert.Single(TaskManager.TasksDay, t => !ids.Contains(t.ID));
 
         TaskManager.TasksDay[0].count = 1;
         TaskManager.TasksDay[1].isReceive = true;
