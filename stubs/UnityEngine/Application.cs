@@ -55,7 +55,6 @@ namespace UnityEngine
         public static void Log(object message) { Engine.Log?.Invoke(Text(message)); }
         public static void LogWarning(object message) { Engine.Log?.Invoke("Warning: " + Text(message)); }
         public static void LogError(object message) { Engine.Log?.Invoke("Error: " + Text(message)); }
-        public static void LogException(Exception exception) { Engine.Log?.Invoke("Exception: " + exception); }
     }
 
     /// <summary>A Java object; off Android its calls are only logged.</summary>

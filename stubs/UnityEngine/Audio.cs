@@ -12,7 +12,7 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool loop, mute, playOnAwake = true;
-        public float pitch = 1f, volume = 1f;
+        public float pitch = 1f;
         bool playing;
         double end, oneShotEnd;
 
@@ -30,8 +30,7 @@ namespace UnityEngine
             if (playing) end = Loop.time + clip.length;
         }
         public void Stop() { playing = false; oneShotEnd = 0; }
-        public void PlayOneShot(AudioClip oneShot) { PlayOneShot(oneShot, 1f); }
-        public void PlayOneShot(AudioClip oneShot, float volumeScale)
+        public void PlayOneShot(AudioClip oneShot)
         {
             if (!CanPlay) { Debug.LogWarning("Can not play a disabled audio source"); return; }
             if (oneShot != null && Loop.time + oneShot.length > oneShotEnd) oneShotEnd = Loop.time + oneShot.length;

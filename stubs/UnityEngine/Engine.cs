@@ -97,8 +97,7 @@ namespace UnityEngine
         public static void Key(KeyCode key) { Input.keys.Add(key); }
         /// <summary>Input.acceleration = (x, 0, 0).</summary>
         public static void Tilt(float x) { Input.acceleration = new Vector3(x, 0, 0); }
-        /// <summary>Mouse position in screen pixels and button 0; a change of the button gives
-        /// GetMouseButtonDown/Up for the next frame.</summary>
+        /// <summary>Mouse position in screen pixels and button 0.</summary>
         public static void Mouse(float x, float y, bool down) { Input.Mouse(x, y, down); }
         /// <summary>OnApplicationPause(paused) on every active, enabled script, now.</summary>
         public static void ApplicationPause(bool paused) { Loop.ApplicationPause(paused); }

@@ -154,6 +154,5 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time) { Loop.AddInvoke(this, methodName, time, -1); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { Loop.AddInvoke(this, methodName, time, repeatRate); }
-        public void CancelInvoke() { Loop.invokes.RemoveAll(i => ReferenceEquals(i.owner, this)); }
     }
 }

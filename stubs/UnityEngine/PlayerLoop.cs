@@ -27,8 +27,6 @@ namespace UnityEngine
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
-
     internal sealed class Invocation
     {
         internal MonoBehaviour owner;
@@ -199,7 +197,7 @@ namespace UnityEngine
                 if (ReferenceEquals(c.owner, owner)) c.done = true;
         }
 
-        /// <summary>phase 0: after Update; 1: end of frame; 2: after a fixed step.</summary>
+        /// <summary>phase 0: after Update; 1: end of frame.</summary>
         static void Resume(int phase)
         {
             foreach (Coroutine c in coroutines.ToArray())
@@ -209,11 +207,8 @@ namespace UnityEngine
                 object w = c.wait;
                 bool ready;
                 if (w is WaitForEndOfFrame) ready = phase == 1;
-                else if (w is WaitForFixedUpdate) ready = phase == 2;
                 else if (phase != 0) ready = false;
                 else if (w is WaitForSeconds) ready = c.frame < frameCount && time >= c.until;
-                else if (w is Coroutine co) ready = co.done;
-                else if (w is AsyncOperation op) ready = op.isDone;
                 else ready = c.frame < frameCount;
                 if (ready) Step(c);
             }
@@ -352,7 +347,6 @@ namespace UnityEngine
                 {
                     Each("FixedUpdate");
                     Physics.Step(fixedDelta);
-                    Resume(2);
                 }
                 finally { inFixed = false; }
             }

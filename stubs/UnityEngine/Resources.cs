@@ -10,9 +10,7 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         readonly byte[] data;
-        public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text); }
         internal TextAsset(byte[] bytes) { data = bytes; }
-        public byte[] bytes { get { return (byte[])data.Clone(); } }
         public string text
         {
             get
@@ -45,29 +43,21 @@ namespace UnityEngine
                 }
             return list.ToArray();
         }
-        public static T[] LoadAll<T>(string path) where T : Object
+        public static T Load<T>(string path) where T : Object
         {
-            var list = new List<T>();
-            foreach (Object o in LoadAll(path)) if (o is T t) list.Add(t);
-            return list.ToArray();
-        }
-
-        public static Object Load(string path) { return Load(path, typeof(Object)); }
-        public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
-        public static Object Load(string path, Type type)
-        {
+            Type type = typeof(T);
             path = path.Trim('/');
             int cut = path.LastIndexOf('/');
             string folder = cut < 0 ? "" : path.Substring(0, cut), name = path.Substring(cut + 1);
             foreach (var p in prefabs)
-                if (p.Key == folder && p.Value.name == name && !p.Value.destroyed && type.IsInstanceOfType(p.Value)) return p.Value;
+                if (p.Key == folder && p.Value.name == name && !p.Value.destroyed && type.IsInstanceOfType(p.Value)) return (T)(Object)p.Value;
             string dir = Path.Combine(Engine.ResourcesFolder, folder);
             if (Directory.Exists(dir))
                 foreach (string f in Sorted(Directory.GetFiles(dir)))
                     if (Path.GetFileNameWithoutExtension(f) == name)
                     {
                         Object o = File(f);
-                        if (o != null && type.IsInstanceOfType(o)) return o;
+                        if (o != null && type.IsInstanceOfType(o)) return (T)o;
                     }
             return null;
         }
@@ -85,14 +75,11 @@ namespace UnityEngine
             string name = Path.GetFileNameWithoutExtension(file);
             switch (Path.GetExtension(file).ToLowerInvariant())
             {
-                case ".txt": case ".xml": case ".json": case ".bytes": 
+                case ".txt": case ".xml":
                     o = new TextAsset(System.IO.File.ReadAllBytes(file)) { name = name };
                     break;
                 case ".wav":
                     o = new AudioClip { name = name, length = WavLength(System.IO.File.ReadAllBytes(file)) };
-                    break;
-                case ".ogg": case ".mp3":
-                    o = new AudioClip { name = name };
                     break;
                 default:
                     return null;

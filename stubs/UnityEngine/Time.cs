@@ -29,7 +29,7 @@ namespace UnityEngine
     public static class Input
     {
         internal static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>();
-        internal static bool mouseHeld, mouseDown, mouseUp;
+        internal static bool mouseHeld;
 
         public static Vector3 acceleration { get; internal set; }
         public static Vector3 mousePosition { get; internal set; }
@@ -37,16 +37,13 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) { return keys.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return keys.Contains(key); }
         public static bool GetMouseButton(int button) { return button == 0 && mouseHeld; }
-        public static bool GetMouseButtonDown(int button) { return button == 0 && mouseDown; }
-        public static bool GetMouseButtonUp(int button) { return button == 0 && mouseUp; }
 
         internal static void Mouse(float x, float y, bool down)
         {
             mousePosition = new Vector3(x, y, 0);
-            if (down != mouseHeld) { if (down) mouseDown = true; else mouseUp = true; }
             mouseHeld = down;
         }
-        internal static void EndFrame() { keys.Clear(); mouseDown = mouseUp = false; }
+        internal static void EndFrame() { keys.Clear(); }
         internal static void Reset() { EndFrame(); mouseHeld = false; acceleration = mousePosition = Vector3.zero; }
     }
 }
