@@ -455,6 +455,7 @@ public class MotorUI{
 						break;
 					}
 				}
+				if(MotorID==0) MotorID=motors[0].ID;
 			}
 			// This recursion ends only if a nonzero MotorID was set above. It depends on
 			// GetOwnMotors returning at least one motor.

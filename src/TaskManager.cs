@@ -372,16 +372,14 @@ public class TaskManager : MonoBehaviour
         for (int i = 0; i < TaskCount; i++)
         {
             Task item = TasksExc[i];
-            #region 保留已领取的
-            if (item.isReceive)
+            #region 保留列表上的任务
+            // Every task on the list, the refreshed one included, blocks its index and type.
+            for (int j = 0, length = TasksAll.Length; j < length; j++)
             {
-                for (int j = 0, length = TasksAll.Length; j < length; j++)
+                if (TasksAll[j].ID == item.ID)
                 {
-                    if (TasksAll[j].ID == item.ID)
-                    {
-                        listID.Add(j);
-                        listType.Add(item.taskType);
-                    }
+                    listID.Add(j);
+                    listType.Add(item.taskType);
                 }
             }
             #endregion
@@ -401,7 +399,7 @@ public class TaskManager : MonoBehaviour
 
         int count = TasksAll.Length;
         int rIndex = UnityEngine.Random.Range(0, count);
-        // Needs a type unused by received tasks, or the loop never ends.
+        // Needs a type unused by the tasks on the list, or the loop never ends.
         for (TaskType rType = TasksAll[rIndex].taskType; listType.Contains(rType) || listID.Contains(rIndex); rType = TasksAll[rIndex].taskType)
         {
             rIndex = UnityEngine.Random.Range(0, count);

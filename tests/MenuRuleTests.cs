@@ -71,6 +71,22 @@ public class MenuMotorRuleTests
             Assert.Equal(11, Data.MotorsInfo.ID);
         }
     }
+
+    [Fact]
+    public void ANewStartSavedOnAnUnownedBikeOpensTheShopOnTheFirstOwnedOne()
+    {
+        Play play = new Play(49).ToMenu();
+        play.Do("send MainUI AddMoney");
+        MotorManager.BuyMotor(3);
+        Data.MotorsInfo.ID = 5;
+        play.Do("pause");
+        using (play = Restart(play))
+        {
+            play.Tap("MainUI/Main/StartWin/Start");
+            Assert.Equal("Shop", UIControl.UIC.Layout);
+            Assert.Equal("Sparrow", Title());
+        }
+    }
 }
 
 public class MenuTaskRuleTests
@@ -155,14 +171,14 @@ public class MenuTaskRuleTests
             Assert.All(drawn, t => Assert.Equal(0, t.count));
             Assert.Equal(days.Select(t => t.ID), Data.TaskDayInfo.IDs);
 
-            for (int i = 1; i < 6; i++) days[i].isReceive = true;
             TaskType[] kept = days.Skip(1).Select(t => t.taskType).ToArray();
             for (int i = 0; i < 20; i++)
             {
+                TaskType old = days[0].taskType;
                 days[0].count = 1;
                 Task task = TaskManager.FreshTask(Data.TaskDayInfo, TaskManager.TasksDayAll, days, days[0]);
                 Assert.Same(task, days[0]);
-                Assert.DoesNotContain(task.taskType, kept);
+                Assert.DoesNotContain(task.taskType, kept.Append(old));
                 Assert.Equal(0, task.count);
             }
         }
