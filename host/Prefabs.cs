@@ -98,7 +98,9 @@ public static partial class Host
         magnet.radius = 8;
         magnet.gameObject.AddComponent<MagnetTrigger>();
         Box(At(motor, "Colliders"), new Vector3(0, 0.5f, 0), new Vector3(1, 1, 2), false);
-        Hide(motor, "Item/Bumper", "Item/Sweeper", "Item/RepelField", "Item/Magnet", "Colliders");
+        Hide(motor, "Item/Bumper", "Item/Sweeper", "Item/RepelField", "Item/Magnet", "Colliders", "MotorBody/NO2Eff",
+             "Effect/MagnetEff", "Effect/PileupEff", "Effect/RepelFieldEff", "Effect/RubEffL", "Effect/RubEffR",
+             "Effect/ShockwaveEff", "Effect/SpeedWindEff", "Effect/SprayEff");
     }
 
     static void Vehicle(int index, float speed)

@@ -27,7 +27,8 @@ public static partial class Host
   button LABEL         press the GUI button with that label
   show PATH            the object, its state and its children's texts, sprites, fills and values
   gui                  what the GUI drew in the last frame
-  help                 this list";
+  help                 this list
+a PATH runs from a root object; Name#N is the Nth child of that name, e.g. ShopItem(Clone)#2";
 
     static Vector2 finger;
 

@@ -20,11 +20,12 @@ public static partial class Host
     {
         Type[] order =
         {
-            typeof(DelegateManager), typeof(GameManager), typeof(Timer), typeof(CameraControl),
-            typeof(MotorControl), typeof(RoadManager), typeof(MotorManager), typeof(ItemManager),
-            typeof(TaskManager)
+            typeof(DelegateManager), typeof(GameManager), typeof(Timer), typeof(MotorControl),
+            typeof(RoadManager), typeof(MotorManager), typeof(ItemManager), typeof(TaskManager)
         };
         for (int i = 0; i < order.Length; i++) Engine.SetOrder(order[i], i - order.Length);
+        // The camera follows after the scripts that move the bike and the coins it carries.
+        Engine.SetOrder(typeof(CameraControl), 5);
         Engine.SetOrder(typeof(MainUI), 10);
         Engine.SetOrder(typeof(MenuUI), 10);
     }
@@ -105,6 +106,7 @@ public static partial class Host
         speed.value = 1 / 3f;
         EventDelegate.Add(speed.onChange, main.ChangeGameSpeed);
         Hide(ui, "Main/Guider/Gravity", "Main/Guider/Finger", "Main/Menu", "Main/Combo", "Main/Finger/Point",
+             "Main/Buttons/NO2Switch/Icon",
              "Main/ScoreBoard", "Main/ScoreBoard/Reset", "Main/ScoreBoard/Exit",
              "Main/ItemNotices/Notice1", "Main/ItemNotices/Notice2", "Main/ItemNotices/Notice3",
              "Main/States/State1", "Main/States/State2", "Main/States/State3");

@@ -22,6 +22,7 @@ public class FrameNumber : MonoBehaviour
 
     void Update()
     {
+        if (Time.deltaTime == 0) return;
         TotalFrame++;
         UpdateTime -= Time.deltaTime;       //每隔多少时间
         // Averages timeScale / deltaTime over each interval, e.g. frames of 1/60 s at timeScale 1

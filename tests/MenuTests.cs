@@ -116,12 +116,14 @@ public class MenuTests
             play.Tap("MainUI/Main/StartWin/Start");
             Assert.Equal(4, Play.Object("MainUI/Main/ShopWin/Items/ScrollView").transform.childCount);
             Assert.Equal("Reserve Fuel", Play.Text(ShopRow + "Name"));
-            Assert.Equal("200", Play.Text(ShopRow + "Btn/Gold"));
+            string row2 = ShopRow.Replace("(Clone)/", "(Clone)#2/");
+            Assert.Equal("400", Play.Text(row2 + "Btn/Gold"));
             play.Do("send MainUI AddMoney");
-            play.Tap(ShopRow + "Btn");
-            Assert.Equal("1", Play.Text(ShopRow + "Count/Num"));
-            Assert.Equal(19800, Data.UsersInfo.Gold);
-            Assert.Equal(1, ItemManager.GetItem("ReserveFuel").count);
+            play.Tap(row2 + "Btn");
+            Assert.Equal("1", Play.Text(row2 + "Count/Num"));
+            Assert.Equal("0", Play.Text(ShopRow + "Count/Num"));
+            Assert.Equal(19600, Data.UsersInfo.Gold);
+            Assert.Equal(1, ItemManager.GetItem("Inductor").count);
             Assert.False(Play.Shown("MainUI/Main/Prompt"));
         }
     }

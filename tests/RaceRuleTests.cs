@@ -285,6 +285,23 @@ public class RaceRuleTests
     }
 
     [Fact]
+    public void EffectsShowOnlyWithTheirItemAndTheMagnetPaysEveryCoinItPulls()
+    {
+        using (Play play = Race.Start(14))
+        {
+            Transform effects = Race.Bike.mTran.Find("Effect");
+            for (int i = 0; i < effects.childCount; i++) Assert.False(effects.GetChild(i).gameObject.activeSelf, effects.GetChild(i).name);
+            play.Do("key Alpha2");
+            Assert.True(effects.Find("MagnetEff").gameObject.activeSelf);
+            play.Do("press " + Main + "Buttons/Finger on");
+            play.Run(2);
+            for (int i = 0; i < 5; i++) Race.Put("Gold", 4, 30 + 5 * i);
+            play.Run(3);
+            Assert.Equal(5, Race.Bike.player.gold);
+        }
+    }
+
+    [Fact]
     public void ReserveFuelOfferRunsOutAfterFiveSecondsAndTheBoardOpens()
     {
         using (Play play = Race.Start(6, () => ItemManager.GetItem("ReserveFuel").count = 1))

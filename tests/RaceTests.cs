@@ -49,6 +49,11 @@ public class RaceTests
             play.Do("tilt 0");
             play.Run(0.5f);
 
+            play.Do("click " + Main + "Buttons/NO2Switch");
+            Assert.Equal(Action.SpeedUp, Race.Bike.MainAction);
+            play.Do("click " + Main + "Buttons/NO2Switch");
+            Assert.Equal(Action.Run, Race.Bike.MainAction);
+
             // Boost while the finger button is held: NO2 burns and the icon shows.
             float speed = Race.Bike.speed;
             play.Do("press " + Main + "Buttons/Finger on");
@@ -58,10 +63,6 @@ public class RaceTests
             Assert.True(Play.Sprite(Main + "NO2/Bar").fillAmount < 1);
             Assert.True(Race.Bike.speed > speed + 3);
             play.Do("press " + Main + "Buttons/Finger off");
-            Assert.Equal(Action.Run, Race.Bike.MainAction);
-            play.Do("click " + Main + "Buttons/NO2Switch");
-            Assert.Equal(Action.SpeedUp, Race.Bike.MainAction);
-            play.Do("click " + Main + "Buttons/NO2Switch");
             Assert.Equal(Action.Run, Race.Bike.MainAction);
 
             // Finger steering: the first switch shows its guide; a touch left of the bike steers left.
@@ -361,10 +362,16 @@ public class RaceTests
             Assert.False(Camera.main.GetComponent<GlobalFog>().enabled);
             play.Do("click " + Main + "Buttons/HideButtons/Road/OpenVehicle");
             Assert.True(RoadManager.Self.OpenVehicle);
+            play.Do("pick " + Main + "Buttons/HideButtons/GameSpeed 0");
+            play.Run(1);
             play.Do("pick " + Main + "Buttons/HideButtons/GameSpeed 1");
             Assert.Equal(3f, Time.timeScale);
             Assert.Equal("3.00", Play.Text(Main + "Buttons/HideButtons/GameSpeed/Label"));
-            play.Run(1);
+            for (int i = 0; i < 30; i++)
+            {
+                Engine.Frame();
+                Assert.DoesNotContain("NaN", Play.Text(Main + "Buttons/HideButtons/FPS"));
+            }
             Assert.StartsWith("FPS:", Play.Text(Main + "Buttons/HideButtons/FPS"));
             play.Do("click " + Main + "Buttons/HideButtons/WarpGate");
             Assert.True(RoadManager.OpenWarpGate);

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -79,7 +80,8 @@ namespace UnityEngine
             for (int i = 0; i < n; i++) Loop.Frame();
         }
 
-        /// <summary>The scene object at the path from a root name, inactive ones included; creates nothing.</summary>
+        /// <summary>The scene object at the path from a root name, inactive ones included; creates nothing.
+        /// A part written Name#N is the Nth child of that name, counting from 1.</summary>
         public static GameObject Lookup(string path)
         {
             string[] parts = path.Trim('/').Split('/');
@@ -87,10 +89,18 @@ namespace UnityEngine
             {
                 if (g.transform.parent != null || g.name != parts[0] || !g.InScene) continue;
                 Transform t = g.transform;
-                for (int i = 1; i < parts.Length && t != null; i++) t = t.children.Find(c => c.gameObject.name == parts[i]);
+                for (int i = 1; i < parts.Length && t != null; i++) t = Child(t, parts[i]);
                 if (t != null) return t.gameObject;
             }
             return null;
+        }
+
+        static Transform Child(Transform parent, string part)
+        {
+            int hash = part.LastIndexOf('#'), nth = 1;
+            if (hash > 0 && int.TryParse(part.Substring(hash + 1), out nth)) part = part.Substring(0, hash);
+            else nth = 1;
+            return parent.children.FindAll(c => c.gameObject.name == part).ElementAtOrDefault(nth - 1);
         }
 
         /// <summary>The key is down (GetKey and GetKeyDown) during the next frame only.</summary>
