@@ -40,7 +40,6 @@ public class Persistence
                 lv.Mass = ushort.Parse(lvNode.GetAttribute("Mass"));
                 motor.Lvs[j] = lv;
             }
-            motor.SetLvStr("0-0-0");
             motors[i] = motor;
         }
         return motors;

@@ -5,6 +5,7 @@ using UnityEngine;
 public class StartUI
 {
     private Transform UI;
+    private GameObject mObj; //物体本身
     private MenuUI MenuUI;
     private UIControl UIC;
 
@@ -29,6 +30,7 @@ public class StartUI
     public StartUI(Transform ui, MenuUI menuUI)
     {
         UI = ui; //加载界面
+        mObj = UI.gameObject; //本身
         MenuUI = menuUI; //主菜单ui
         // This reads the static UIControl.UIC, so MenuUI has to create its UIControl before
         // building this screen.
@@ -81,17 +83,20 @@ public class StartUI
 	 */
     public void ShowUI()
     {
-        //金币增加的时间值
-        AddDuring -= Time.deltaTime;
-        if (AddDuring <= 0)
+        if (mObj.activeSelf == false)
         {
-            AddDuring = AdditionRate;
-            if (GoldNum != Data.UsersInfo.Gold)
+            //金币增加的时间值
+            AddDuring -= Time.deltaTime;
+            if (AddDuring <= 0)
             {
-                AddtionGold(); //增加金币
+                AddDuring = AdditionRate;
+                if (GoldNum != Data.UsersInfo.Gold)
+                {
+                    AddtionGold(); //增加金币
+                }
             }
+            TaskNotice(); //任务提示
         }
-        TaskNotice(); //任务提示
     }
 
     /**

@@ -10,7 +10,6 @@ public class UIController {
 	private List<string> History; //返回路径
 
 	protected void InitBase() {
-		Tweens = new List<UIPlayTween>();
 		History = new List<string>();
 	}
 

@@ -5,7 +5,7 @@ using UnityEngine;
 
 public class iTween : MonoBehaviour
 {
-    public enum EaseType { linear, spring }
+    public enum EaseType { spring }
 
     Vector3 from;
     Vector3 to;

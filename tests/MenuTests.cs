@@ -27,18 +27,20 @@ public class MenuTests
             Assert.False(Play.Shown("MainUI/Main/Option"));
 
             Assert.False(Play.Shown(Badge));
+            // Gold counts up on the screen where it changes.
             play.Do("send MainUI AddMoney");
+            play.Do("click MainUI/Main/StartWin/Motor");
             play.Run(0.1f);
             Assert.InRange(int.Parse(Play.Text(GoldLabel)), 1, 19999);
             play.Run(3);
             Assert.Equal("20000", Play.Text(GoldLabel));
-            play.Tap("MainUI/Main/StartWin/Motor");
             play.Tap(Bike + "BtnNext");
             play.Tap(Bike + "BuyMotor");
-            play.Tap(Back);
-            Assert.True(Play.Shown(Badge));
+            Assert.InRange(int.Parse(Play.Text(GoldLabel)), 17001, 19999);
             play.Run(3);
             Assert.Equal("17000", Play.Text(GoldLabel));
+            play.Tap(Back);
+            Assert.True(Play.Shown(Badge));
         }
     }
 

@@ -46,17 +46,6 @@ public class Play : IDisposable
         return this;
     }
 
-    /// <summary>From the menu's start window through the shop into a running race.</summary>
-    public Play ToRace()
-    {
-        Do("click MainUI/Main/StartWin/Start");
-        Do("click MainUI/Main/MotorWin/Button/Start");
-        Run(5);
-        Assert.Equal("Game", Application.loadedLevelName);
-        if (Shown("MainUI/Main/Guider/Gravity")) Do("click MainUI/Main/Guider/Gravity/Bg");
-        return this;
-    }
-
     public static GameObject Object(string path)
     {
         GameObject go = Engine.Lookup(path);

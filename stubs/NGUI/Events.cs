@@ -54,6 +54,5 @@ public class EventDelegate
 
 public class RealTime
 {
-    public static float time { get { return Time.realtimeSinceStartup; } }
     public static float deltaTime { get { return Time.unscaledDeltaTime; } }
 }

@@ -6,14 +6,12 @@ using UnityEngine;
 
 public class UIPlayTween : MonoBehaviour
 {
-    public GameObject tweenTarget;
     public Direction playDirection = Direction.Forward;
     public List<EventDelegate> onFinished = new List<EventDelegate>();
 
     public void Play(bool forward)
     {
-        GameObject target = tweenTarget != null ? tweenTarget : gameObject;
-        target.SetActive(forward);
+        gameObject.SetActive(forward);
         playDirection = forward ? Direction.Forward : Direction.Reverse;
         EventDelegate.Execute(onFinished);
     }

@@ -9,10 +9,6 @@ namespace UnityEngine
     {
         internal string scene;
         public bool allowSceneActivation = true;
-        public bool isDone { get; private set; }
-        public float progress { get; private set; }
-        internal void Hold() { progress = 0.9f; }
-        internal void Finish() { isDone = true; progress = 1f; }
     }
 
     public static class Application
@@ -37,7 +33,6 @@ namespace UnityEngine
 
     public static class SleepTimeout
     {
-        public const int NeverSleep = -1;
         public const int SystemSetting = -2;
     }
 

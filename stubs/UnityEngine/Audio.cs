@@ -11,7 +11,7 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public bool loop, mute, playOnAwake = true;
+        public bool loop, mute;
         public float pitch = 1f;
         bool playing;
         double end, oneShotEnd;
@@ -41,7 +41,7 @@ namespace UnityEngine
         internal override void Running(bool on)
         {
             if (!on) Stop();
-            else if (playOnAwake && clip != null) Play();
+            else if (clip != null) Play();
         }
     }
 }

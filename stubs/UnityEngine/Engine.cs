@@ -13,7 +13,7 @@ namespace UnityEngine
     public static class Engine
     {
         /// <summary>Unscaled length of one frame in seconds.</summary>
-        public static float FrameTime = 0.02f;
+        public const float FrameTime = 0.02f;
         /// <summary>The folder Resources reads files from.</summary>
         public static string ResourcesFolder = DefaultResources();
         /// <summary>Where Debug writes; Console.WriteLine by default.</summary>

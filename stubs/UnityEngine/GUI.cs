@@ -4,13 +4,11 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum ScaleMode { StretchToFill = 0, ScaleAndCrop = 1, ScaleToFit = 2 }
+    public enum ScaleMode { StretchToFill = 0 }
 
     public sealed class GUILayoutOption
     {
-        internal readonly string kind;
-        internal readonly float value;
-        internal GUILayoutOption(string kind, float value) { this.kind = kind; this.value = value; }
+        internal GUILayoutOption() { }
     }
 
     public static class GUI
@@ -43,18 +41,14 @@ namespace UnityEngine
 
         public static void BeginGroup(Rect position) { }
         public static void EndGroup() { }
-        public static void DrawTexture(Rect position, Texture image) { Draw("Texture", image == null ? "" : image.name); }
-        public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { DrawTexture(position, image); }
-        public static void Label(Rect position, string text) { Draw("Label", text); }
-        public static bool Button(Rect position, string text) { return Clicked(text); }
+        public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { Draw("Texture", image == null ? "" : image.name); }
     }
 
     public static class GUILayout
     {
-        public static GUILayoutOption Width(float width) { return new GUILayoutOption("Width", width); }
+        public static GUILayoutOption Width(float width) { return new GUILayoutOption(); }
         public static void Label(string text, params GUILayoutOption[] options) { GUI.Draw("Label", text); }
         public static bool Button(string text, params GUILayoutOption[] options) { return GUI.Clicked(text); }
-        public static string TextField(string text, params GUILayoutOption[] options) { return GUI.Field("TextField", text, -1); }
         public static string TextField(string text, int maxLength, params GUILayoutOption[] options) { return GUI.Field("TextField", text, maxLength); }
         public static string TextArea(string text, params GUILayoutOption[] options) { return GUI.Field("TextArea", text, -1); }
         public static void BeginHorizontal(params GUILayoutOption[] options) { }

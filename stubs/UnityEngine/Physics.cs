@@ -9,11 +9,11 @@ namespace UnityEngine
     [Flags]
     public enum RigidbodyConstraints
     {
-        None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezePosition = 14,
-        FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezeRotation = 112, FreezeAll = 126
+        FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
+        FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezeRotation = 112
     }
 
-    public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+    public enum ForceMode { Force = 0, Impulse = 1 }
 
     public class Rigidbody : Component
     {
@@ -22,28 +22,20 @@ namespace UnityEngine
         public bool useGravity = true, isKinematic;
         public RigidbodyConstraints constraints;
 
-        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-
         static Vector3 Change(Vector3 v, float mass, ForceMode mode)
         {
-            switch (mode)
-            {
-                case ForceMode.Force: return v / mass * Time.fixedDeltaTime;
-                case ForceMode.Acceleration: return v * Time.fixedDeltaTime;
-                case ForceMode.Impulse: return v / mass;
-                default: return v;
-            }
+            return mode == ForceMode.Impulse ? v / mass : v / mass * Time.fixedDeltaTime;
         }
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) { velocity += Change(force, mass, mode); }
-        public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { angularVelocity += Change(torque, mass, mode); }
+        public void AddTorque(Vector3 torque) { angularVelocity += Change(torque, mass, ForceMode.Force); }
         /// <summary>An impulse of power away from the centre, falling off linearly to nothing at radius.</summary>
-        public void AddExplosionForce(float power, Vector3 explosionPosition, float radius, float upwardsModifier = 0f, ForceMode mode = ForceMode.Impulse)
+        public void AddExplosionForce(float power, Vector3 explosionPosition, float radius)
         {
-            Vector3 d = position - explosionPosition;
+            Vector3 d = transform.position - explosionPosition;
             float dist = d.magnitude;
             if (radius > 0 && dist > radius) return;
             float falloff = radius > 0 ? 1f - dist / radius : 1f;
-            AddForce(d.normalized * power * falloff, mode);
+            AddForce(d.normalized * power * falloff, ForceMode.Impulse);
         }
 
         internal void Step(float dt)
@@ -93,28 +85,26 @@ namespace UnityEngine
     public class SphereCollider : Collider
     {
         public float radius = 0.5f;
-        public Vector3 center;
         internal override void Box(out Vector3 c, out Vector3 h)
         {
             Vector3 s = Abs(transform.lossyScale);
             float r = radius * Math.Max(s.x, Math.Max(s.y, s.z));
-            c = transform.TransformPoint(center);
+            c = transform.position;
             h = new Vector3(r, r, r);
         }
     }
 
     public class CharacterController : Collider
     {
-        public float radius = 0.5f, height = 2f;
-        public Vector3 center;
         /// <summary>Moves the transform by the motion; nothing stops it here.</summary>
         public void Move(Vector3 motion) { transform.position += motion; }
+        /// <summary>Unity's default capsule: radius 0.5 and height 2, centred on the object.</summary>
         internal override void Box(out Vector3 c, out Vector3 h)
         {
             Vector3 s = Abs(transform.lossyScale);
-            float r = radius * Math.Max(s.x, s.z);
-            c = transform.TransformPoint(center);
-            h = new Vector3(r, Math.Max(height * 0.5f * s.y, r), r);
+            float r = 0.5f * Math.Max(s.x, s.z);
+            c = transform.position;
+            h = new Vector3(r, Math.Max(s.y, r), r);
         }
     }
 
@@ -122,15 +112,10 @@ namespace UnityEngine
     {
         public Collider collider { get; internal set; }
         public GameObject gameObject { get { return collider.gameObject; } }
-        public Transform transform { get { return collider.transform; } }
-
     }
 
     public struct LayerMask
     {
-        public int value;
-        public static implicit operator int(LayerMask mask) { return mask.value; }
-        public static implicit operator LayerMask(int bits) { return new LayerMask { value = bits }; }
         static readonly Dictionary<string, int> layers = new Dictionary<string, int>();
         static int next;
         static LayerMask() { Reset(); }

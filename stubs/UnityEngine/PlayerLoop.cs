@@ -51,7 +51,7 @@ namespace UnityEngine
         internal static bool building;
         static int seqCounter;
 
-        internal static double time, unscaledTime, fixedAccumulator;
+        internal static double time, fixedAccumulator;
         internal static float frameDelta, timeScale = 1f, fixedDelta = 0.02f;
         internal static int frameCount;
         internal static bool inFixed;
@@ -334,7 +334,6 @@ namespace UnityEngine
         internal static void Frame()
         {
             frameCount++;
-            unscaledTime += Engine.FrameTime;
             frameDelta = Engine.FrameTime * timeScale;
             time += frameDelta;
             RunStarts();
@@ -362,10 +361,9 @@ namespace UnityEngine
             RunDestroys();
             foreach (AsyncOperation op in loads.ToArray())
             {
-                if (!op.allowSceneActivation) { op.Hold(); continue; }
+                if (!op.allowSceneActivation) continue;
                 loads.Remove(op);
                 LoadScene(op.scene);
-                op.Finish();
             }
             Input.EndFrame();
         }
@@ -384,7 +382,7 @@ namespace UnityEngine
             coroutines.Clear(); invokes.Clear(); pendingDestroy.Clear(); scenes.Clear(); loads.Clear();
             loadedLevel = ""; building = false;
             Application.targetFrameRate = -1; Screen.sleepTimeout = SleepTimeout.SystemSetting;
-            time = unscaledTime = fixedAccumulator = 0; frameDelta = 0; timeScale = 1f; fixedDelta = 0.02f; frameCount = 0;
+            time = fixedAccumulator = 0; frameDelta = 0; timeScale = 1f; fixedDelta = 0.02f; frameCount = 0;
         }
     }
 }

@@ -1,7 +1,6 @@
 // Stands in for Unity's engine: cameras, lights, materials, renderers, animators, curves and
 // particles. They hold their state and draw nothing.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -30,7 +29,7 @@ namespace UnityEngine
         }
     }
 
-    public enum LightShadows { None = 0, Hard = 1, Soft = 2 }
+    public enum LightShadows { None = 0, Hard = 1 }
 
     public class Light : Behaviour
     {
@@ -42,17 +41,10 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        readonly Dictionary<string, Vector4> vectors = new Dictionary<string, Vector4>();
         /// <summary>A material of that name (there are no shaders here to make one from).</summary>
         public Material(string name) { this.name = name; }
-        public Material(Material source)
-        {
-            name = source.name;
-            foreach (var p in source.vectors) vectors[p.Key] = p.Value;
-        }
-        public void SetVector(string propertyName, Vector4 vector) { vectors[propertyName] = vector; }
-        /// <summary>Zero for a property never set, as Unity gives for a missing one.</summary>
-        public Vector4 GetVector(string propertyName) { return vectors.TryGetValue(propertyName, out Vector4 v) ? v : new Vector4(0, 0, 0, 0); }
+        /// <summary>Nothing is drawn, so the shader value is not kept.</summary>
+        public void SetVector(string propertyName, Vector4 vector) { }
     }
 
     /// <summary>Any renderer; GetComponent&lt;Renderer&gt;() also finds a MeshRenderer.</summary>
@@ -69,35 +61,25 @@ namespace UnityEngine
         public Material material;
     }
 
-    public struct AnimatorStateInfo
-    {
-        internal string name;
-        public bool IsName(string stateName) { return name == stateName; }
-    }
-
     public class Animator : Behaviour
     {
-        string state = "";
-        /// <summary>Remembers the state; nothing is animated.</summary>
-        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) { state = stateName; }
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { name = state }; }
+        /// <summary>Nothing is animated.</summary>
+        public void Play(string stateName) { }
     }
 
     public struct Keyframe
     {
-        public float time, value, inTangent, outTangent;
-        public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = outTangent = 0; }
-        public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
+        public float time, value;
+        public Keyframe(float time, float value) { this.time = time; this.value = value; }
     }
 
     public class AnimationCurve
     {
-        Keyframe[] k;
-        public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
-        public Keyframe[] keys
+        readonly Keyframe[] k;
+        public AnimationCurve(params Keyframe[] keys)
         {
-            get { return (Keyframe[])k.Clone(); }
-            set { k = (Keyframe[])value.Clone(); Array.Sort(k, (a, b) => a.time.CompareTo(b.time)); }
+            k = (Keyframe[])keys.Clone();
+            Array.Sort(k, (a, b) => a.time.CompareTo(b.time));
         }
         /// <summary>Straight lines between the keys; the end values outside them.</summary>
         public float Evaluate(float time)
@@ -113,12 +95,7 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        bool playing;
         public float emissionRate = 10f, startSpeed = 5f;
-        public bool isPlaying { get { return playing; } }
-        public void Play() { playing = true; }
-        public void Play(bool withChildren) { playing = true; }
-        public void Stop() { playing = false; }
-        public void Stop(bool withChildren) { playing = false; }
+        public void Play() { }
     }
 }

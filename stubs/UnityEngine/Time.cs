@@ -9,21 +9,15 @@ namespace UnityEngine
         public static float time { get { return (float)Loop.time; } }
         /// <summary>Frame time times timeScale; fixedDeltaTime inside FixedUpdate.</summary>
         public static float deltaTime { get { return Loop.inFixed ? Loop.fixedDelta : Loop.frameDelta; } }
-        public static float fixedDeltaTime { get { return Loop.fixedDelta; } set { Loop.fixedDelta = value; } }
+        public static float fixedDeltaTime { get { return Loop.fixedDelta; } }
         public static float timeScale { get { return Loop.timeScale; } set { Loop.timeScale = value; } }
         public static float unscaledDeltaTime { get { return Loop.frameCount == 0 ? 0f : Engine.FrameTime; } }
-        public static float realtimeSinceStartup { get { return (float)Loop.unscaledTime; } }
-        public static int frameCount { get { return Loop.frameCount; } }
     }
 
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, Delete = 127,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        UpArrow = 273, DownArrow, RightArrow, LeftArrow, Insert, Home, End, PageUp, PageDown,
-        F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
-        Menu = 319, Mouse0 = 323, Mouse1, Mouse2
+        Tab = 9, Escape = 27, Alpha1 = 49, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6,
+        E = 101, F = 102, Q = 113, R = 114, T = 116, Home = 278, F1 = 282, F2
     }
 
     public static class Input
