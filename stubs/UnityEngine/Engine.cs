@@ -97,10 +97,10 @@ namespace UnityEngine
 
         static Transform Child(Transform parent, string part)
         {
-            int hash = part.LastIndexOf('#'), nth = 1;
+            int hash = part.LastIndexOf('#'), nth;
             if (hash > 0 && int.TryParse(part.Substring(hash + 1), out nth)) part = part.Substring(0, hash);
             else nth = 1;
-            return parent.children.FindAll(c => c.gameObject.name == part).ElementAtOrDefault(nth - 1);
+            return parent.children.Where(c => c.gameObject.name == part).ElementAtOrDefault(nth - 1);
         }
 
         /// <summary>The key is down (GetKey and GetKeyDown) during the next frame only.</summary>
