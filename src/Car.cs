@@ -147,7 +147,7 @@ public class Car : MonoBehaviour {
         /* 方向的设置 */
         if (PWay == Way)    /* 和主角一个车道 */
         {
-            if (Way > 2)        /* 中间偏右 */
+            if (Way > 1)        /* 中间偏右 */
             {
                 BackDir = 1;    /* 向左偏移 */
             }

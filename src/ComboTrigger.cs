@@ -31,7 +31,7 @@ public class ComboTrigger : TriggerBase
         col.size = new Vector3(ComboDistance, 2, 2);
         // Example: ComboDistance 20 gives center x = (10 - 20) / 2 = -5, so the box grows from one
         // edge, not both.
-        col.center = new Vector3((DefaultDistance - ComboDistance) / 2, 1, 0);
+        col.center = new Vector3((DefaultDistance - ComboDistance) / 2f, 1, 0);
     }
 
     /// <summary>

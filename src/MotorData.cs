@@ -203,7 +203,7 @@ public class MotorData : IComparable<MotorData>
         return string.Format("{0}-{1}-{2}-0", LvUPSpeed, LvTopSpeed, LvOil);
     }
 
-    public string ToString()
+    public override string ToString()
     {
         // Reads Lvs.Length, so this throws if Lvs has not been assigned.
         return "ID=" + ID + "/" + PreID + "/" + NextID + " TaskID=" + TaskID + " Name=" + Name + " Des=" + Description + " Class=" + Class + " State=" + State + " Lvs=" + Lvs.Length;

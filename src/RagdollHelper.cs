@@ -33,6 +33,7 @@ public class RagdollHelper : MonoBehaviour
 		//Turns the ragdoll part on or off
 		public void setRagdoll(bool value)
 		{
+			rigid.isKinematic = !value;
 			rigid.useGravity = value;
             collider.enabled = value;
 		}

@@ -313,10 +313,10 @@ public class TaskManager : MonoBehaviour
         for (int i = 0; i < TaskCount; i++)
         {
             Task item = TasksExc[i];
-            #region 保留已领取的
-            // Received tasks keep their slots and block reuse of their index and type in the new
-            // draw.
-            if (item.isReceive)
+            #region 保留已完成的
+            // Finished tasks, received or not, keep their slots and block reuse of their index and
+            // type in the new draw.
+            if (item.isFinish)
             {
                 for (int j = 0, length = TasksAll.Length; j < length; j++)
                 {
@@ -353,6 +353,8 @@ public class TaskManager : MonoBehaviour
 
                 TasksExc[i] = TasksAll[rIndex];
                 TasksExc[i].count = 0;
+                TasksExc[i].isFinish = false;
+                TasksExc[i].isReceive = false;
 
             }
         }
@@ -406,6 +408,8 @@ public class TaskManager : MonoBehaviour
         }
         TasksExc[index] = TasksAll[rIndex];
         TasksExc[index].count = 0;
+        TasksExc[index].isFinish = false;
+        TasksExc[index].isReceive = false;
 
         Logger.INFO("任务指定刷新 " + index + " >> " + rIndex);
 

@@ -6,8 +6,12 @@ public class Test : MonoBehaviour
     int sum = 0;
     void OnGUI()
     {
-        // int.Parse throws if the field holds text that is not a number.
-        money = int.Parse(GUILayout.TextField(money.ToString(), 20, GUILayout.Width(200)));
+        // Text that is not a number leaves the amount as it was.
+        int amount;
+        if (int.TryParse(GUILayout.TextField(money.ToString(), 20, GUILayout.Width(200)), out amount))
+        {
+            money = amount;
+        }
         if (GUILayout.Button("计算"))
         {
             sum = Salary(money);

@@ -163,15 +163,20 @@ public class MenuTaskRuleTests
             Task received = days[0], finished = days[1];
             received.isFinish = received.isReceive = true;
             finished.isFinish = true;
-            TaskManager.FreshTask(Data.TaskDayInfo, TaskManager.TasksDayAll, days);
-            Assert.Same(received, days[0]);
-            Assert.Same(finished, days[1]);
-            Task[] drawn = days.Skip(2).ToArray();
-            Assert.Equal(5, drawn.Select(t => t.taskType).Append(received.taskType).Distinct().Count());
-            Assert.All(drawn, t => Assert.Equal(0, t.count));
-            Assert.Equal(days.Select(t => t.ID), Data.TaskDayInfo.IDs);
+            // Tasks that an earlier day finished and received keep those marks in the config list.
+            foreach (Task old in TaskManager.TasksDayAll.Except(days)) old.isFinish = old.isReceive = true;
+            for (int i = 0; i < 10; i++)
+            {
+                TaskManager.FreshTask(Data.TaskDayInfo, TaskManager.TasksDayAll, days);
+                Assert.Same(received, days[0]);
+                Assert.Same(finished, days[1]);
+                Assert.Equal(6, days.Select(t => t.taskType).Distinct().Count());
+                Assert.All(days.Skip(2), t => Assert.True(t.count == 0 && !t.isFinish && !t.isReceive));
+                Assert.Equal(days.Select(t => t.ID), Data.TaskDayInfo.IDs);
+            }
 
             TaskType[] kept = days.Skip(1).Select(t => t.taskType).ToArray();
+            foreach (Task old in TaskManager.TasksDayAll.Except(days)) old.isFinish = old.isReceive = true;
             for (int i = 0; i < 20; i++)
             {
                 TaskType old = days[0].taskType;
@@ -179,7 +184,7 @@ public class MenuTaskRuleTests
                 Task task = TaskManager.FreshTask(Data.TaskDayInfo, TaskManager.TasksDayAll, days, days[0]);
                 Assert.Same(task, days[0]);
                 Assert.DoesNotContain(task.taskType, kept.Append(old));
-                Assert.Equal(0, task.count);
+                Assert.True(task.count == 0 && !task.isFinish && !task.isReceive);
             }
         }
     }

@@ -189,6 +189,11 @@ public class RaceTests
             play.Run(4);
             Assert.Equal(Action.Run, Race.Bike.MainAction);
             Assert.Equal(0f, Race.Bike.mTran.position.x);
+            // Back on the bike, the rider's bones follow the bike, not the crash's push.
+            Transform spine = Race.Bike.mTran.Find("MotorBody/Man/Bip002");
+            Vector3 pose = spine.localPosition;
+            play.Run(1);
+            Assert.Equal(pose, spine.localPosition);
         }
     }
 
