@@ -225,7 +225,7 @@ public class Car : MonoBehaviour {
         float angle = mTran.rotation.eulerAngles.y;
 
         // Keeps tilting left only until the yaw reaches 350°, capping the nose at about 10° left.
-        if (angle < 20 || angle > 350)
+        if (angle < RightAngle + RotationOffset || angle > LeftAngle)
             mTran.Rotate(0, -Rorate * FixedTime, 0, Space.Self);
     }
 
@@ -267,7 +267,7 @@ public class Car : MonoBehaviour {
         float angle = mTran.rotation.eulerAngles.y;
 
         // Keeps tilting right only until the yaw reaches 10°, capping the nose at about 10° right.
-        if (angle < 10 || angle > 340)
+        if (angle < RightAngle || angle > LeftAngle - RotationOffset)
             mTran.Rotate(0, Rorate * FixedTime, 0, Space.Self);
     }
 

@@ -11,7 +11,7 @@ public class ComboTrigger : TriggerBase
 
     bool ignore;
 
-    private const int ScoreCombo = 100;
+    public const int ScoreCombo = 100;
     private const int NO2Addtion = 10;
     public const int DefaultDistance = 10;
 

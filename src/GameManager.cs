@@ -60,7 +60,7 @@ public class GameManager : MonoBehaviour
 				currentMotor = MotorManager.GetMotor(Data.MotorsInfo.ID);
 			}
 			// The resource name is ID-Name; ID 3 and name X give "3-X".
-			Motor = Instantiate(ResourceManager.GetMotor(currentMotor.ID + '-'.ToString() + currentMotor.Name)) as GameObject;
+			Motor = Instantiate(ResourceManager.GetMotor(currentMotor.ID + ResourceManager.Sign_Motor.ToString() + currentMotor.Name)) as GameObject;
 			
 			Motor.GetComponent<Motor>().SetMotorData(currentMotor);
 			Motor.transform.position = new Vector3(0, 0.5f, 0);

@@ -23,7 +23,7 @@ public class Inductor : Item
 	protected override void UsedItem()
 	{
 		// Distance 50 gives 10*1.5 = 15; 0 gives 10; the byte cap of 255 gives 35.
-		ComboTrigger.ComboDistance = (int)(10 * (distance / 100.0f + 1));
+		ComboTrigger.ComboDistance = (int)(ComboTrigger.DefaultDistance * (distance / 100.0f + 1));
 		Logger.INFO("自动道具：感应器");
 	}
 

@@ -85,7 +85,7 @@ public class ItemManager : MonoBehaviour
 		ScoreAddition = GoldAddition = Inductor = ReserveFuel = Propeller = false;
 		ScoreCoeff = GoldCoeff = 0;
 		// 10 is what the Inductor formula gives at distance 0.
-		ComboTrigger.ComboDistance = 10;
+		ComboTrigger.ComboDistance = ComboTrigger.DefaultDistance;
 	}
 
 	/// <summary>

@@ -38,7 +38,7 @@ public class MenuUI : MonoBehaviour
         Prompt = new PromptUI(UI.Find("Prompt")); //提示框初始化
         OptionUI = new OptionUI(UI.Find("Option")); //设置界面
 
-        UIC.SetLayout("Start"); //初始界面布局
+        UIC.SetLayout(UIControl.UILayout.Start); //初始界面布局
 
         //后退按键
         PhoneListener.BackEvent+=delegate
@@ -72,15 +72,15 @@ public class MenuUI : MonoBehaviour
     {
         // The mask callback picks what to show based on the current layout name. Any other layout
         // just hides the mask.
-        if (UIC.Layout == "MotorAtt")
+        if (UIC.Layout == UIControl.UILayout.MotorAtt)
         {
             MotorUI.ShowMotorAtt(); //显示
         }
-        else if (UIC.Layout == "MotorLv")
+        else if (UIC.Layout == UIControl.UILayout.MotorLv)
         {
             MotorUI.ShowLvAtt(); //显示
         }
-        else if (UIC.Layout == "Shop")
+        else if (UIC.Layout == UIControl.UILayout.Shop)
         {
             MotorUI.ShowMotorTitle(); //显示
         }

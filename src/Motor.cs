@@ -74,10 +74,10 @@ public class Motor : MonoBehaviour
 
         // Dividing by 3.6 turns km/h into m/s, e.g. TopSpeed 180 gives maxSpeed 50 and limitSpeed
         // 55.
-        acceleration = UpSpeed / 3.6f;
+        acceleration = UpSpeed / MathD.Hour;
         speedup = acceleration * SpeedUp;
         dash = acceleration * Dash;
-        maxSpeed = TopSpeed / 3.6f;
+        maxSpeed = TopSpeed / MathD.Hour;
         limitSpeed = maxSpeed * Limit;
 
         // Fuel time is Oil times 2.2, e.g. Oil 50 gives 110 seconds of riding on a full tank.

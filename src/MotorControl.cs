@@ -527,7 +527,7 @@ public class MotorControl : MonoBehaviour {
                 comboTime = ComboDruing;
                 comboCount++;
                 // Each chained dash adds combo × 100 points: the 3rd in a row gives 300.
-                player.score += comboCount * TumblePowerMin;
+                player.score += comboCount * ComboTrigger.ScoreCombo;
                 increase = true;
             }
             return increase;
@@ -632,7 +632,7 @@ public class MotorControl : MonoBehaviour {
                     if(car.mTran.position.z <= distance) vehicles[i].SetActive(false);
                 }
             }
-			List<GameObject> trains = PoolManager.GetActiveObjects("Train");
+			List<GameObject> trains = PoolManager.GetActiveObjects(ResourceManager.Train);
 			for(int i = 0, imax = trains.Count; i < imax; i ++){
 				trains[i].SetActive(false);
 			}

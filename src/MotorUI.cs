@@ -212,7 +212,7 @@ public class MotorUI{
 			UIControl.AnimationCallBack(sender,delegate {BuyMotor();});
 		};
 		UIEventListener.Get(TweenModify.gameObject).onClick=delegate (GameObject sender) {
-			UIControl.AnimationCallBack(sender,delegate {UIControl.UIC.SetLayout("MotorLv");});
+			UIControl.AnimationCallBack(sender,delegate {UIControl.UIC.SetLayout(UIControl.UILayout.MotorLv);});
 		};
 		UIEventListener.Get(TweenEvo.gameObject).onClick=delegate (GameObject sender) {
 			UIControl.AnimationCallBack(sender,delegate {EvolutionMotor();});
@@ -222,13 +222,13 @@ public class MotorUI{
 		};
 		UIEventListener.Get(TweenNext.gameObject).onClick=delegate(GameObject sender) {
 			// Steps the motor index. The second argument is true outside the "MotorAtt" layout.
-			MotorManager.ChangeMotorIndex(1,UIControl.UIC.Layout!="MotorAtt");
+			MotorManager.ChangeMotorIndex(1,UIControl.UIC.Layout!=UIControl.UILayout.MotorAtt);
 			// Pressing next slides the old bike out to Left and brings the new one in from Right.
 			// Previous does the mirror image.
 			ChangeMotor(Left);
 		};
 		UIEventListener.Get(TweenPrevious.gameObject).onClick=delegate(GameObject sender) {
-			MotorManager.ChangeMotorIndex(-1,UIControl.UIC.Layout!="MotorAtt");
+			MotorManager.ChangeMotorIndex(-1,UIControl.UIC.Layout!=UIControl.UILayout.MotorAtt);
 			ChangeMotor(Right);
 		};
 		MotorClass=UI.Find("Title/Class").GetComponent<UISprite>();
@@ -318,7 +318,7 @@ public class MotorUI{
 		motorData=MotorManager.GetMotor(Data.MotorsInfo.ID);
 		MotorID=motorData.ID;
 		// The pool key is "<ID>+<Name>".
-		MotorModel=PoolManager.GetObject(motorData.ID+'+'.ToString()+motorData.Name);
+		MotorModel=PoolManager.GetObject(motorData.ID+ResourceManager.Sign_MotorShow.ToString()+motorData.Name);
 		MotorModel.transform.position=Center.position;
 		MotorModel.transform.rotation=Quaternion.Euler(0,angleY,0);
 		MotorModel.SetActive(true);
@@ -333,13 +333,13 @@ public class MotorUI{
 
 	public void ShowMotorAtt(){
 		ShowMotorTitle();
-		// A Lock or zero-state motor whose task is finished becomes UnLock before the buttons are
+		// A Tryout or Lock motor whose task is finished becomes UnLock before the buttons are
 		// chosen.
-		if(motorData.State==0 || motorData.State==MotorData.MotorState.Lock)
+		if(motorData.State==MotorData.MotorState.Tryout || motorData.State==MotorData.MotorState.Lock)
 			if(motorData.Task.isFinish)
 				motorData.State=MotorData.MotorState.UnLock;
-		// State 0 may be tried out but not bought. Lock shows only the task progress.
-		if(motorData.State==0){
+		// A Tryout motor can be tried out but not bought. Lock shows only the task progress.
+		if(motorData.State==MotorData.MotorState.Tryout){
 			UIController.Show(TweenTryout,TweenLock);
 			UIController.Hide(TweenBuyMotor,TweenStart,TweenModify,TweenEvo);
 			LockTaskBar.fillAmount=(float)motorData.Task.count/motorData.Task.total;
@@ -369,9 +369,9 @@ public class MotorUI{
 		MenuUI.StopAllCoroutines();
 		// Normalises each stat to 0..1 between the Min and Max constants. For example,
 		// acceleration 7 gives 0.5, top speed 275 gives 0.5 and oil 25 gives 0.5.
-		MenuUI.StartCoroutine(ChangeBar(AccBar,(acc-2)/10));
-		MenuUI.StartCoroutine(ChangeBar(MaxSpeedBar,(maxSpeed-150)/250f));
-		MenuUI.StartCoroutine(ChangeBar(OilBar,(oil-10)/30f));
+		MenuUI.StartCoroutine(ChangeBar(AccBar,(acc-AccMin)/(AccMax-AccMin)));
+		MenuUI.StartCoroutine(ChangeBar(MaxSpeedBar,(maxSpeed-MaxSpeedMin)/(MaxSpeedMax-MaxSpeedMin)));
+		MenuUI.StartCoroutine(ChangeBar(OilBar,(oil-OilMin)/(OilMax-OilMin)));
 		AccLab.text=acc.ToString("f1")+"km/s";
 		MaxSpeedLab.text=maxSpeed.ToString()+"km/h";
 		OilLab.text=oil.ToString()+"km";
@@ -426,7 +426,7 @@ public class MotorUI{
 				Exit(MotorModel,Right);
 				Data.MotorsInfo.ID=GameManager.TryoutID;
 				motorData=MotorManager.GetMotor(GameManager.TryoutID);
-				MotorModel=PoolManager.GetObject(motorData.ID+'+'.ToString()+motorData.Name);
+				MotorModel=PoolManager.GetObject(motorData.ID+ResourceManager.Sign_MotorShow.ToString()+motorData.Name);
 				MotorModel.transform.rotation=Quaternion.Euler(0,-110,0);
 				MotorModel.SetActive(true);
 				ShowCamera.Target=MotorModel.transform;
@@ -437,7 +437,7 @@ public class MotorUI{
 				Exit(MotorModel,Right);
 				Data.MotorsInfo.ID=MotorID;
 				motorData=MotorManager.GetMotor(MotorID);
-				MotorModel=PoolManager.GetObject(motorData.ID+'+'.ToString()+motorData.Name);
+				MotorModel=PoolManager.GetObject(motorData.ID+ResourceManager.Sign_MotorShow.ToString()+motorData.Name);
 				MotorModel.transform.rotation=Quaternion.Euler(0,-110,0);
 				MotorModel.SetActive(true);
 				ShowCamera.Target=MotorModel.transform;
@@ -468,7 +468,7 @@ public class MotorUI{
 		GameManager.TryoutID=0;
 		// In the shop, with at most one owned bike, there is nothing to cycle through, so the
 		// arrows are hidden.
-		if(UIControl.UIC.Layout=="Shop" && MotorManager.GetOwnMotorCount()<=1){
+		if(UIControl.UIC.Layout==UIControl.UILayout.Shop && MotorManager.GetOwnMotorCount()<=1){
 			UIController.Hide(TweenNext);
 			UIController.Hide(TweenPrevious);
 		}
@@ -481,7 +481,7 @@ public class MotorUI{
 				Exit(MotorModel,enterPoint);
 			}
 			motorData=MotorManager.GetMotor(Data.MotorsInfo.ID);
-			MotorModel=PoolManager.GetObject(motorData.ID+'+'.ToString()+motorData.Name);
+			MotorModel=PoolManager.GetObject(motorData.ID+ResourceManager.Sign_MotorShow.ToString()+motorData.Name);
 			MotorModel.transform.rotation=angle;
 			MotorModel.SetActive(true);
 			ShowCamera.Target=MotorModel.transform;
@@ -493,10 +493,10 @@ public class MotorUI{
 
 	void StartGame(){
 		// The first press opens the shop. The second press in the shop loads the race.
-		if(UIControl.UIC.Layout=="Shop"){
+		if(UIControl.UIC.Layout==UIControl.UILayout.Shop){
 			Application.LoadLevel("Game");
 		}else{
-			UIControl.UIC.SetLayout("Shop");
+			UIControl.UIC.SetLayout(UIControl.UILayout.Shop);
 		}
 		AudioManager.Play(ResourceManager.SU_Btn);
 	}
@@ -528,7 +528,7 @@ public class MotorUI{
 		// Keeps the tryout bike in GameManager.TryoutID, while Data goes back to the last owned
 		// motor.
 		Data.MotorsInfo.ID=MotorID;
-		UIControl.UIC.SetLayout("Shop");
+		UIControl.UIC.SetLayout(UIControl.UILayout.Shop);
 		AudioManager.Play(ResourceManager.SU_Btn);
 	}
 }

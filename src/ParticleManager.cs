@@ -103,7 +103,7 @@ public class ParticleManager : MonoBehaviour
 	//撿到金幣的特效
 	public static void PickupGold (GameObject trigger)
 	{
-		GameObject pickEff = PoolManager.GetObject("PickupGoldEff");
+		GameObject pickEff = PoolManager.GetObject(ResourceManager.PickupGoldEff);
 		pickEff.GetComponent<FollowCamera>().Active(trigger.transform);
 		pickEff.GetComponent<ParticleSystem>().Play();
 	}
@@ -111,7 +111,7 @@ public class ParticleManager : MonoBehaviour
 	//被炸到的爆炸特效
 	public static void ExplodeRacer (GameObject trigger)
 	{
-		GameObject explodeEff = PoolManager.GetObject("ExplodeEff");
+		GameObject explodeEff = PoolManager.GetObject(ResourceManager.ExplodeEff);
 		explodeEff.transform.position=trigger.transform.position;
 		explodeEff.SetActive(true);
 		explodeEff.GetComponent<ParticleSystem>().Play();

@@ -20,7 +20,7 @@ public class Racing : Task
         taskType = TaskType.Racing;
         MPH = s;
         // Example: 108 MPH / 3.6 gives Speed 30, compared against the run's tracked speed.
-        Speed = (int)(MPH / 3.6f);
+        Speed = (int)(MPH / MathD.Hour);
         During = d;
     }
 

@@ -184,7 +184,7 @@ public class RoadManager : MonoBehaviour
         Cold_SpringBoard = 40;
         // The gate cooldown grows with each gate: 50 segments before the first, then 100, 150 and
         // so on.
-        Cold_Gate = 50 * (++GateCount);
+        Cold_Gate = Time_Gate * (++GateCount);
 
         // Random.Range on ints excludes its maximum, so only the first five LevelType values can
         // start.
@@ -320,7 +320,7 @@ public class RoadManager : MonoBehaviour
             if (++GateIndex >= ResourceManager.GetSceneLength (LevelType.Universe.ToString ()))
                 GateIndex = 0;
 
-            sceneName = LevelType.Universe.ToString () + '_' + (GateIndex + 1);
+            sceneName = LevelType.Universe.ToString () + ResourceManager.Sign_Scene + (GateIndex + 1);
         }
 
         //隧道狀態.
@@ -331,7 +331,7 @@ public class RoadManager : MonoBehaviour
             // segment of the new level.
             TunnelLength += Width;
             //隧道開頭
-            if (TunnelLength == 50)
+            if (TunnelLength == Width)
                 sceneName = "Tunnel" + TunnelIndex + "_1";
             //隧道中間
             else if (TunnelLength < TunneMaxlLength)
@@ -398,7 +398,7 @@ public class RoadManager : MonoBehaviour
         }
             
         // For example, index 2 gives "<level>_3", or "<level>Vice_3" in a vice run.
-        prefix = prefix + (isViceScene ? ViceSuffix : string.Empty) + '_' + (SceneIndex + 1);
+        prefix = prefix + (isViceScene ? ViceSuffix : string.Empty) + ResourceManager.Sign_Scene + (SceneIndex + 1);
 
         return prefix;
     }
@@ -424,7 +424,7 @@ public class RoadManager : MonoBehaviour
         if (initLine >= Levels [Level] && StationIndex < Level)
         {
             StationIndex = Level;
-            GameObject station = PoolManager.GetObject ("Station");
+            GameObject station = PoolManager.GetObject (ResourceManager.Station);
             station.transform.position = new Vector3 (0, 0, initLine);
             // Pooled stations are reused, so isOver is reset before activation.
             station.transform.Find ("Station").GetComponent<StationTrigger> ().isOver = false;
@@ -481,7 +481,7 @@ public class RoadManager : MonoBehaviour
             {
                 record.Add (key);
 
-                string path = "Vehicle" + '>' + Random.Range (0, ResourceManager.VehiclesObj.Length);
+                string path = ResourceManager.Vehicle + ResourceManager.Sign_Vehicle + Random.Range (0, ResourceManager.VehiclesObj.Length);
                 GameObject car = PoolManager.GetObject (path);
 
                 Vehicle car_script = car.GetComponent <Vehicle> ();
@@ -525,7 +525,7 @@ public class RoadManager : MonoBehaviour
             int initz = initLine + Random.Range (0, 2) * 10;
             for (int i = 0; i < GoldCount; i++)
             {
-                GameObject gold = PoolManager.GetObject ("Gold");
+                GameObject gold = PoolManager.GetObject (ResourceManager.Gold);
                 // Five coins 5 apart, from initz to initz + 20.
                 gold.transform.position = new Vector3 (pos, 0.5f, initz + i * 5);
                 gold.transform.rotation = Quaternion.Euler (0, 0, 0);
@@ -550,15 +550,15 @@ public class RoadManager : MonoBehaviour
 			random = Random.Range (0, 100);
 			if (random < 50)
 			{
-				gold = PoolManager.GetObject ("GoldBrickSmall");
+				gold = PoolManager.GetObject (ResourceManager.GoldBrickSmall);
 			}
 			else if (random < 80)
 			{
-				gold = PoolManager.GetObject ("GoldBrick");
+				gold = PoolManager.GetObject (ResourceManager.GoldBrick);
 			}
 			else
 			{
-				gold = PoolManager.GetObject ("GoldBrickBig");
+				gold = PoolManager.GetObject (ResourceManager.GoldBrickBig);
 			}
 
 			gold.transform.position = new Vector3 (pos2, 0.3f, initLine + 20);
@@ -582,7 +582,7 @@ public class RoadManager : MonoBehaviour
         {
 			int pos = Ways [Random.Range (0, 3)];
 			int initz = initLine + Random.Range (0, 9) * 5;
-			GameObject item = PoolManager.GetObject("RandomItem");
+			GameObject item = PoolManager.GetObject(ResourceManager.RandomItem);
             //位置左中右
 			item.transform.position = new Vector3 (pos, 0.5f, initz);
 			item.transform.rotation = Quaternion.Euler (0, 0, 0);
@@ -610,7 +610,7 @@ public class RoadManager : MonoBehaviour
 			    // Four blocks one unit apart, at pos-1.5, pos-0.5, pos+0.5 and pos+1.5.
 			    Vector3 offset = new Vector3(pos - 1.5f + i, 0.2f, initz);
 
-			    GameObject block = PoolManager.GetObject("RoadBlock");
+			    GameObject block = PoolManager.GetObject(ResourceManager.RoadBlock);
 			    block.transform.position = offset;
 			    block.transform.rotation = Quaternion.identity;
 			    // Pooled blocks may still carry velocity from an earlier use.
@@ -633,7 +633,7 @@ public class RoadManager : MonoBehaviour
 
         if(Gene_DashArea)
         {
-			GameObject dash = PoolManager.GetObject("DashArea");
+			GameObject dash = PoolManager.GetObject(ResourceManager.DashArea);
 			dash.transform.position = new Vector3 (Ways [Random.Range (0, 3)], 0.2f, initLine + 20);
 			dash.transform.rotation = Quaternion.Euler (0, 0, 0);
 			dash.SetActive (true);
@@ -654,7 +654,7 @@ public class RoadManager : MonoBehaviour
 
         if(Gene_SpringBoard)
         {
-			GameObject dash = PoolManager.GetObject("SpringBoard");
+			GameObject dash = PoolManager.GetObject(ResourceManager.SpringBoard);
 			int pos = Ways [Random.Range (0, 3)];
 			dash.transform.position = new Vector3(pos, 0.2f, initLine + 30);
 			dash.transform.rotation = Quaternion.Euler(0, 0, 0);
@@ -669,7 +669,7 @@ public class RoadManager : MonoBehaviour
 			{
 				initz += 5;
 				highz += 0.45f;
-				GameObject gold = PoolManager.GetObject("Gold");
+				GameObject gold = PoolManager.GetObject(ResourceManager.Gold);
 				gold.transform.position = new Vector3(pos, highz, initz);
 				gold.transform.rotation = Quaternion.Euler(0, 0, 0);
 				gold.SetActive(true);
@@ -691,7 +691,7 @@ public class RoadManager : MonoBehaviour
 
         if(Gene_Gate)
         {
-			GameObject gate = PoolManager.GetObject("WarpGate");
+			GameObject gate = PoolManager.GetObject(ResourceManager.WarpGate);
 			int pos = Ways [Random.Range (0, 3)];
 			gate.transform.position = new Vector3 (pos, 0.2f, initLine + 30);
 			gate.transform.rotation = Quaternion.Euler (0, 0, 0);
@@ -712,7 +712,7 @@ public class RoadManager : MonoBehaviour
 		// Steps of 10 put five coins per segment, at offsets 0, 10, 20, 30 and 40.
 		for (int i = 0; i < Width; i += GoldCount * 2)
 		{
-			GameObject gate = PoolManager.GetObject("GateGold");
+			GameObject gate = PoolManager.GetObject(ResourceManager.GateGold);
 			if (gate != null)
 			{
 				gate.transform.position = new Vector3 (pos.x, pos.y, initLine + i);

@@ -98,9 +98,9 @@ public class ShowCamera : MonoBehaviour
     void GotoMotor(GameObject sender)
     {
         UIControl UIC = UIControl.UIC;
-        if (UIC.Layout == "Shop")
+        if (UIC.Layout == UIControl.UILayout.Shop)
         {
-            UIC.SetLayout("MotorAtt");
+            UIC.SetLayout(UIControl.UILayout.MotorAtt);
         }
     }
 }

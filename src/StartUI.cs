@@ -48,14 +48,14 @@ public class StartUI
         {
             // A TryoutID of 0 opens the shop in normal mode rather than a tryout.
             GameManager.TryoutID = 0; //商店为正常模式
-            UIC.SetLayout("Shop");
+            UIC.SetLayout(UIControl.UILayout.Shop);
         };
 
         // 摩托车
-        UIEventListener.Get(MotorBtn).onClick = delegate(GameObject sender) { UIC.SetLayout("MotorAtt"); };
+        UIEventListener.Get(MotorBtn).onClick = delegate(GameObject sender) { UIC.SetLayout(UIControl.UILayout.MotorAtt); };
 
         // 任务
-        UIEventListener.Get(TaskBtn).onClick = delegate(GameObject sender) { UIC.SetLayout("Task"); };
+        UIEventListener.Get(TaskBtn).onClick = delegate(GameObject sender) { UIC.SetLayout(UIControl.UILayout.Task); };
 
         // 跳转
         UIEventListener.Get(MoreGameBtn).onClick = delegate(GameObject sender) { AndroidAPI.Invoke("ShowMoreGame"); };

@@ -39,7 +39,7 @@ public class TrainTrigger : TriggerBase {
 		// The train is created once for every crossing and kept in static fields, so later
 		// crossings reuse it.
 		if (Train == null) {
-			Train = PoolManager.GetObject("Train");
+			Train = PoolManager.GetObject(ResourceManager.Train);
 			TrainTran = Train.transform;
 			if (!Data.UsersInfo.Sound) {
 				// With sound switched off, the train's engine audio is disabled once, at creation.

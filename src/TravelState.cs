@@ -24,7 +24,7 @@ public class TravelState : State
     {
         // The run is moved to a far-off stretch near z = -100000 and the real z is kept, so
         // endState can put the player back where the trip began.
-        RoadManager.GateDistance = -100000;
+        RoadManager.GateDistance = RoadManager.GateInit;
         RoadManager.OpenWarpGate = true;
         Distance = motorControl.mTran.position.z;
         motorControl.mTran.position = new Vector3(0f, 0.5f, -99999f);

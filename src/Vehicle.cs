@@ -25,7 +25,7 @@ public class Vehicle : Car
             // e.g. 72 gives 20.
             InitComponent();
 
-            acceleration = speed / 3.6f;
+            acceleration = speed / MathD.Hour;
             hitSpeed = acceleration * 3;
         }       
 
