@@ -10,13 +10,12 @@ public class ColorTool {
 	public static Color Green   = Convert(0, 255, 0);
 	public static Color Blue    = Convert(0, 0, 255);
 	public static Color Gray    = Convert(122, 122, 122);
-    public static Color Orange  = Convert(255, 111, 00);
+    public static Color Orange  = Convert(255, 111, 0);
 	
 	/// <summary>
-	/// Maps 0–255 to 0–1, e.g. 122 gives about 0.478. Arguments go to red, green, blue in that
-	/// order, whatever their names.
+	/// Maps 0–255 to 0–1, e.g. 122 gives about 0.478.
 	/// </summary>
-	public static Color Convert(int r, int b, int g){		
-		return new Color(r/Max, b/Max, g/Max);
+	public static Color Convert(int r, int g, int b){		
+		return new Color(r/Max, g/Max, b/Max);
 	}
 }

@@ -26,9 +26,9 @@ public class EvolutionMotor : Task
         bool isEqual = false;
         if (taskType == task.taskType)
         {
-            EvolutionMotor __task = (EvolutionMotor)task;
+            EvolutionMotor other = (EvolutionMotor)task;
             // A goal whose class is MotorClass.Null accepts any class.
-            if (Class == MotorClass.Null || Class == __task.Class)
+            if (Class == MotorClass.Null || Class == other.Class)
             {
                 isEqual = true;
             }

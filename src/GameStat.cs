@@ -203,10 +203,10 @@ public class GameStat
         bool isFind = false;
         for (int i = 0; i < Items.Count; i++)
         {
-            Item __item = Items[i];
-            if (__item.GetType() == item.GetType())
+            Item existing = Items[i];
+            if (existing.GetType() == item.GetType())
             {
-                __item.times++;
+                existing.times++;
                 isFind = true;
                 break;
             }

@@ -408,14 +408,14 @@ public class GameUI
             this.HUD.Display(control.mTran, HUDType.Rise, HUD_OverLine, ("+ " + msg));
         };
 
-        Car.ExplodeEvent += (Target, msg) =>
+        Car.ExplodeEvent += (target, msg) =>
         {
-            this.HUD.Display(Target, HUDType.Rise, HUD_Score, "+ " + msg);
+            this.HUD.Display(target, HUDType.Rise, HUD_Score, "+ " + msg);
         };
 
-        RandomItem.PickupItemEvent += (Target, msg) =>
+        RandomItem.PickupItemEvent += (target, msg) =>
         {
-            this.HUD.Display(Target, HUDType.Scale, HUD_Item, msg, true);
+            this.HUD.Display(target, HUDType.Scale, HUD_Item, msg, true);
         };
 
         SpringBoardTrigger.JumpEvent += (gameObj, msg) =>

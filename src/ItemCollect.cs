@@ -45,12 +45,12 @@ public class ItemCollect : Task
         bool isEqual = false;
         if (taskType == task.taskType)
         {
-            ItemCollect __task = (ItemCollect)task;
-            if (mode == __task.mode)
+            ItemCollect other = (ItemCollect)task;
+            if (mode == other.mode)
             {
                 // Items are matched by runtime type, so any instance of the same item class
                 // matches.
-                if (item.GetType() == __task.item.GetType())
+                if (item.GetType() == other.item.GetType())
                 {
                     isEqual = true;
                 }

@@ -237,10 +237,10 @@ public class ItemManager : MonoBehaviour
         {
             for (int i = 0, j = Items.Length; i < j; i++)
             {
-                Item _item = Items[i];
-                if (ID == _item.ID)
+                Item loaded = Items[i];
+                if (ID == loaded.ID)
                 {
-                    _item.Copy(item);
+                    loaded.Copy(item);
                     break;
                 }
             }

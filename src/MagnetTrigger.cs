@@ -104,10 +104,10 @@ public class MagnetTrigger : MonoBehaviour
     {
         if (other.tag == Tag.Gold)
         {
-            Transform __tran = other.transform;
+            Transform coin = other.transform;
             for (int i = 0; i < count; i++)
             {
-                if (golds[i].Replace(__tran))
+                if (golds[i].Replace(coin))
                 {
                     break;
                 }

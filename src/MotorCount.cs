@@ -25,9 +25,9 @@ public class MotorCount : Task
         bool isEqual = false;
         if (taskType == task.taskType)
         {
-            MotorCount __task = (MotorCount)task;
+            MotorCount other = (MotorCount)task;
             // MotorClass.Null in the goal accepts a motor of any class.
-            if (Class == MotorClass.Null || Class == __task.Class)
+            if (Class == MotorClass.Null || Class == other.Class)
             {
                 isEqual = true;
             }

@@ -29,9 +29,9 @@ public class Racing : Task
         bool isEqual = false;
         if (taskType == task.taskType)
         {
-            Racing __task = (Racing)task;
+            Racing other = (Racing)task;
             // A run matches when both its speed and its hold time reach the goal's.
-            if (__task.Speed >= Speed && __task.During >= During)
+            if (other.Speed >= Speed && other.During >= During)
             {
                 isEqual = true;
             }

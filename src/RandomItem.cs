@@ -57,15 +57,15 @@ public class RandomItem : Item
 		else{
 			// With a Propeller, Eidolon or Repel state active, only Magnet or Bumper can come, at
 			// even odds.
-			bool flag = true;
+			bool canGetAny = true;
 			for (int i = 0; i < stateCount; i++) {
 				State state = states[i];
 				if (state is PropellerState || state is EidolonState || state is RepelState) {
-					flag = false;
+					canGetAny = false;
 					break;
 				}
 			}
-			if (flag) {
+			if (canGetAny) {
 				item = RandomGet();
 			}else{
 				item = PseudoRandomItem();

@@ -654,11 +654,11 @@ public class RoadManager : MonoBehaviour
 
         if(Gene_SpringBoard)
         {
-			GameObject dash = PoolManager.GetObject(ResourceManager.SpringBoard);
+			GameObject board = PoolManager.GetObject(ResourceManager.SpringBoard);
 			int pos = Ways [Random.Range (0, 3)];
-			dash.transform.position = new Vector3(pos, 0.2f, initLine + 30);
-			dash.transform.rotation = Quaternion.Euler(0, 0, 0);
-			dash.SetActive(true);
+			board.transform.position = new Vector3(pos, 0.2f, initLine + 30);
+			board.transform.rotation = Quaternion.Euler(0, 0, 0);
+			board.SetActive(true);
 
 			//生成一條金幣線讓彈簧容易獲得。
 			int initz = initLine + 30;

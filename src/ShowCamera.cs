@@ -50,14 +50,14 @@ public class ShowCamera : MonoBehaviour
         // index starts at 0, so the first call with 0 does nothing.
         if (cameraIndex == index) return;
         index = cameraIndex;
-        Transform obj = Angles[index];
+        Transform angle = Angles[index];
         // Hashtable.Add throws on a duplicate key, so the old position has to be removed first.
         args.Remove("x"); args.Remove("y"); args.Remove("z");
-        args.Add("x", obj.position.x);
-        args.Add("y", obj.position.y);
-        args.Add("z", obj.position.z);
+        args.Add("x", angle.position.x);
+        args.Add("y", angle.position.y);
+        args.Add("z", angle.position.z);
         iTween.MoveTo(gameObject, args);
-        iTween.RotateTo(gameObject, obj.rotation.eulerAngles, ChangeTime);
+        iTween.RotateTo(gameObject, angle.rotation.eulerAngles, ChangeTime);
     }
 
     void Drag(GameObject go, Vector2 delta)

@@ -26,20 +26,20 @@ public class Test : MonoBehaviour
     int Salary(int money)
     {
         money = money - 20000;
-        int se = 0;
-        int xx = 2;
+        int salary = 0;
+        int rate = 2;
         if (money >= 0)
         {
-            se += 400;
+            salary += 400;
             while (money >= 0)
             {
                 money -= 10000;
                 if (money >= 0)
                 {
-                    se += ++xx * 100;
+                    salary += ++rate * 100;
                 }
             }
         }
-        return se;
+        return salary;
     }
 }

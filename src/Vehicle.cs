@@ -138,9 +138,9 @@ public class Vehicle : Car
     {
         // Random.Range with int bounds gives 0 or 1. Lane 2 always goes left, and lane 0 always
         // goes right.
-        int num = Random.Range(0, 2);
+        int roll = Random.Range(0, 2);
 
-        if ((Way == 2) || (num == 0 && Way > 0))
+        if ((Way == 2) || (roll == 0 && Way > 0))
         {
             LeftAction();
         }

@@ -32,11 +32,11 @@ public class WarpGate : Item
 		if (GateMaters != null) {
 			// The offset is -14 or 14 at even odds; all materials and the state get the same
 			// value.
-			int i = Random.Range(0,2)==0 ? -14:14;
+			int offset = Random.Range(0,2)==0 ? -14:14;
 			for (int j = 0, count = GateMaters.Length; j < count; j++) {
-				GateMaters[j].SetVector("_QOffset", new Vector4(i, 0, 0, 0));
+				GateMaters[j].SetVector("_QOffset", new Vector4(offset, 0, 0, 0));
 			}
-			state.SetGate(GateMaters, i);
+			state.SetGate(GateMaters, offset);
 		}
 		Logger.INFO("获得道具：时空门");
 	}
