@@ -5,10 +5,6 @@ using UnityEngine;
 /// </summary>
 public class BumperTrigger : TriggerBase
 {
-    public BumperTrigger()
-    {
-    }
-
     #region Trigger
 
     public override void InitTrigger()

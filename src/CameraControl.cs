@@ -89,10 +89,8 @@ public class CameraControl : MonoBehaviour
         // Only one mode is defined, so ChangeCameraMode always wraps back to index 0.
         Modes = new CameraMode[1];
 
-        CameraMode mode1 = new CameraMode(5, 23, new[] { 5, 8, 12 });
-
         //初始化
-        Modes[0] = mode1;
+        Modes[0] = new CameraMode(5, 23, new[] { 5, 8, 12 });
 
         return Modes;
     }

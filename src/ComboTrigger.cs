@@ -15,10 +15,6 @@ public class ComboTrigger : TriggerBase
     private const int NO2Addtion = 10;
     public const int DefaultDistance = 10;
 
-    public ComboTrigger()
-    {
-    }
-
     #region Trigger
 
     /// <summary>

@@ -9,10 +9,6 @@ public class CrossTrigger : TriggerBase
     public static CrossEvent CrossEvent;
     private const int Score = 2000;
 
-    public CrossTrigger()
-    {
-    }
-
     #region Trigger
 
     public override void InitTrigger()

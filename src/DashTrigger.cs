@@ -5,10 +5,6 @@ using UnityEngine;
 /// </summary>
 public class DashTrigger : TriggerBase
 {
-    public DashTrigger()
-    {
-    }
-
     #region Trigger
 
     public override void InitTrigger()

@@ -3,10 +3,6 @@ using UnityEngine;
 
 public class MagnetState : State
 {
-    public MagnetState()
-    {
-    }
-
     #region Action
 
     /// <summary>

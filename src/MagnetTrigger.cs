@@ -10,17 +10,13 @@ public class MagnetTrigger : MonoBehaviour
 {
     Transform mTran;
 
-    /// <summary>
-    /// Up to 32 coins are pulled at once; coins past that are ignored while every slot is taken.
-    /// </summary>
     float speed = 30;
     float range;
     GoldMagnet[] golds;
+    /// <summary>
+    /// Up to 32 coins are pulled at once; coins past that are ignored while every slot is taken.
+    /// </summary>
     const int count = 32;
-
-    public MagnetTrigger()
-    {
-    }
 
     #region Interface
 
@@ -31,10 +27,6 @@ public class MagnetTrigger : MonoBehaviour
     {
         public Transform Tran;
         public float Velocity;
-
-        public GoldMagnet()
-        {
-        }
 
         /// <summary>
         /// 替换一个没正在吸取的金币

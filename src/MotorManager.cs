@@ -104,7 +104,6 @@ public class MotorManager : MonoBehaviour
         MotorData mtData = GetMotor(id, Motors);
 
         BuyResult buyResult = null;
-        Data.UserInfo userInfo = Data.UsersInfo;
         // Only an unlocked motor can be bought; any other state returns null, so callers must
         // handle a null result.
         if (mtData.State == MotorData.MotorState.UnLock)
@@ -163,8 +162,6 @@ public class MotorManager : MonoBehaviour
         // Lvs[3].gold.
         MotorData.LvData nextLvData = mtData.Lvs[nextLv];
 
-        Data.UserInfo userInfo = Data.UsersInfo;
-
         buyResult = CostGold(nextLvData.gold);
         if (buyResult.isBuy)
         {
@@ -196,8 +193,6 @@ public class MotorManager : MonoBehaviour
     public static BuyResult EvolutionMotor(MotorData motor)
     {
         BuyResult buyResult = null;
-
-        Data.UserInfo userInfo = Data.UsersInfo;
 
         buyResult = CostGold(motor.GoldEvo);
         if (buyResult.isBuy)

@@ -264,7 +264,6 @@ public class MotorUI{
 		int length=motors.Length;
 		int startPos=(length-1)*-20;
 		for(int i=0;i<length;i++){
-			MotorData motor=motors[i];
 			GameObject go=Object.Instantiate(ResourceManager.Index);
 			go.name=i.ToString();
 			go.transform.parent=MotorIndexs;

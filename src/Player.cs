@@ -53,7 +53,7 @@ public class Player : MonoBehaviour
 	
 	public void EndState(){
 		for(int i=0; i<states.Count; i++){
-			State state = states[i] as State;
+			State state = states[i];
             state.endState();
 		}
 		states.Clear();

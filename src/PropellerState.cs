@@ -3,10 +3,6 @@ using UnityEngine;
 
 public class PropellerState : State
 {
-    public PropellerState()
-    {
-    }
-
     #region Action
 
     /// <summary>

@@ -79,7 +79,7 @@ public class RagdollHelper : MonoBehaviour
 	{
 		get
 		{
-			return (state != RagdollState.Animated) ? true : false;
+			return state != RagdollState.Animated;
 		}
 		set
 		{

@@ -3,10 +3,6 @@ using UnityEngine;
 
 public class RepelState : State
 {
-    public RepelState()
-    {
-    }
-
     #region Action
 
     /// <summary>

@@ -9,10 +9,6 @@ public class SpringBoardTrigger : TriggerBase
 
     private const int Score = 500;
 
-    public SpringBoardTrigger()
-    {
-    }
-
     #region Trigger
 
     public override void InitTrigger()

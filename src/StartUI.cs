@@ -118,7 +118,7 @@ public class StartUI
         // The cast truncates the value, and that truncated value is what the next step starts
         // from.
         GoldNum = (int) gold;
-        GoldLab.text = ((int) gold).ToString();
+        GoldLab.text = GoldNum.ToString();
     }
 
     /**
@@ -126,8 +126,7 @@ public class StartUI
 	 */
     private void BackUILayout()
     {
-        string cur = UIC.Layout;
-        string back = UIC.BackLastLayout();
+        UIC.BackLastLayout();
     }
 
     /**

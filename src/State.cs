@@ -17,10 +17,6 @@ public abstract class State : MonoBehaviour
     public float coefficient;
     public bool limitless;
 
-    protected State()
-    {
-    }
-
     #region Base
 
     /// <summary>

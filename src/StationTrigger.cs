@@ -7,10 +7,6 @@ public class StationTrigger : TriggerBase
 
     public bool isOver;
 
-    public StationTrigger()
-    {
-    }
-
     #region Trigger
 
     public override void InitTrigger()

@@ -5,10 +5,6 @@ using UnityEngine;
 /// </summary>
 public class SwapRoadTrigger : TriggerBase
 {
-    public SwapRoadTrigger()
-    {
-    }
-
     #region Trigger
 
     public override void InitTrigger()

@@ -4,10 +4,6 @@ using UnityEngine;
 /// </summary>
 public class SweeperTrigger : TriggerBase
 {
-    public SweeperTrigger()
-    {
-    }
-
     #region Trigger
 
     public override void InitTrigger()

@@ -140,7 +140,7 @@ public class TaskManager : MonoBehaviour
         Data.TaskInfo taskInfo = Data.TasksInfo;
         if (taskInfo == null)
         {
-            Data.TasksInfo = taskInfo = new Data.TaskInfo((string)null, list);
+            Data.TasksInfo = taskInfo = new Data.TaskInfo(null, list);
             Logger.INFO("成就任务>>生成");
         }
         else if (taskInfo.IDs.Length < list.Count)
@@ -232,7 +232,7 @@ public class TaskManager : MonoBehaviour
 
         if (taskInfo == null)
         {
-            Data.TaskMotorInfo = taskInfo = new Data.TaskInfo((string)null, TasksMotor);
+            Data.TaskMotorInfo = taskInfo = new Data.TaskInfo(null, TasksMotor);
             Logger.INFO("赛车任务>>生成");
         }
 

@@ -11,10 +11,6 @@ public class TravelState : State
     private const int Max = 10;
     private const int Min = -30;
 
-    public TravelState()
-    {
-    }
-
     #region Action
 
     /// <summary>
