@@ -1,5 +1,5 @@
 /// <summary>
-/// 进化骏○
+/// 进化骏马
 /// </summary>
 public class EvolutionMotor : Task
 {

@@ -1,7 +1,7 @@
 using System;
 
 /// <summary>
-/// 获得骏○任务
+/// 获得骏马任务
 /// </summary>
 public class MotorCount : Task
 {
