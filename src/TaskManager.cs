@@ -86,23 +86,23 @@ public class TaskManager : MonoBehaviour
     /// 生成新的每日任务
     /// </remarks>
     /// <param name="key"></param>
-    /// <param name="TasksAll"></param>
+    /// <param name="TasksPool"></param>
     /// <param name="TasksExc"></param>
     /// <returns></returns>
-    static Data.TaskInfo RandowTask(string key, Task[] TasksAll, Task[] TasksExc)
+    static Data.TaskInfo RandowTask(string key, Task[] TasksPool, Task[] TasksExc)
     {
         List<int> listID = new List<int>();
         List<TaskType> listType = new List<TaskType>();
 
-        int count = TasksAll.Length;
+        int count = TasksPool.Length;
         int rIndex = UnityEngine.Random.Range(0, count);
-        TaskType rType = TasksAll[rIndex].taskType;
+        TaskType rType = TasksPool[rIndex].taskType;
 
-        // Each pick is unique by both index and task type, so TasksAll needs at least TaskCount
+        // Each pick is unique by both index and task type, so TasksPool needs at least TaskCount
         // distinct types or the inner loop never ends.
         for (int i = 0; i < TaskCount; i++)
         {
-            for (; listType.Contains(rType) || listID.Contains(rIndex); rType = TasksAll[rIndex].taskType)
+            for (; listType.Contains(rType) || listID.Contains(rIndex); rType = TasksPool[rIndex].taskType)
             {
                 rIndex = UnityEngine.Random.Range(0, count);
             }
@@ -111,7 +111,7 @@ public class TaskManager : MonoBehaviour
             listType.Add(rType);
 
             // The chosen configuration object itself is reset and stored, not a copy.
-            Task taskNew = TasksAll[rIndex];
+            Task taskNew = TasksPool[rIndex];
             //隔天重置
             taskNew.count = 0;
             taskNew.isFinish = false;
@@ -305,7 +305,7 @@ public class TaskManager : MonoBehaviour
     }
 
     /// <see cref="刷新所有的任务"></see>
-    public static void FreshTask(Data.TaskInfo taskInfo, Task[] TasksAll, Task[] TasksExc)
+    public static void FreshTask(Data.TaskInfo taskInfo, Task[] TasksPool, Task[] TasksExc)
     {
         List<int> listID = new List<int>();
         List<TaskType> listType = new List<TaskType>();
@@ -318,9 +318,9 @@ public class TaskManager : MonoBehaviour
             // type in the new draw.
             if (item.isFinish)
             {
-                for (int j = 0, length = TasksAll.Length; j < length; j++)
+                for (int j = 0, length = TasksPool.Length; j < length; j++)
                 {
-                    if (TasksAll[j].ID == item.ID)
+                    if (TasksPool[j].ID == item.ID)
                     {
                         listID.Add(j);
                         listType.Add(item.taskType);
@@ -330,10 +330,10 @@ public class TaskManager : MonoBehaviour
             #endregion
         }
 
-        int count = TasksAll.Length;
+        int count = TasksPool.Length;
 
         int rIndex = UnityEngine.Random.Range(0, count);
-        TaskType rType = TasksAll[rIndex].taskType;
+        TaskType rType = TasksPool[rIndex].taskType;
 
         //随机生成新的任务[未领取的]
         for (int i = 0; i < TaskCount; i++)
@@ -343,7 +343,7 @@ public class TaskManager : MonoBehaviour
             {
                 // rIndex and rType carry over between slots, so the duplicate check against
                 // earlier picks still applies.
-                for (; listType.Contains(rType) || listID.Contains(rIndex); rType = TasksAll[rIndex].taskType)
+                for (; listType.Contains(rType) || listID.Contains(rIndex); rType = TasksPool[rIndex].taskType)
                 {
                     rIndex = UnityEngine.Random.Range(0, count);
                 }
@@ -351,7 +351,7 @@ public class TaskManager : MonoBehaviour
                 listID.Add(rIndex);
                 listType.Add(rType);
 
-                TasksExc[i] = TasksAll[rIndex];
+                TasksExc[i] = TasksPool[rIndex];
                 TasksExc[i].count = 0;
                 TasksExc[i].isFinish = false;
                 TasksExc[i].isReceive = false;
@@ -367,7 +367,7 @@ public class TaskManager : MonoBehaviour
 
     /// <see cref="fresh()"></see>
     /// <returns>新的任务</returns>
-    public static Task FreshTask(Data.TaskInfo taskInfo, Task[] TasksAll, Task[] TasksExc, Task task)
+    public static Task FreshTask(Data.TaskInfo taskInfo, Task[] TasksPool, Task[] TasksExc, Task task)
     {
         List<int> listID = new List<int>();
         List<TaskType> listType = new List<TaskType>();
@@ -376,9 +376,9 @@ public class TaskManager : MonoBehaviour
             Task item = TasksExc[i];
             #region 保留列表上的任务
             // Every task on the list, the refreshed one included, blocks its index and type.
-            for (int j = 0, length = TasksAll.Length; j < length; j++)
+            for (int j = 0, length = TasksPool.Length; j < length; j++)
             {
-                if (TasksAll[j].ID == item.ID)
+                if (TasksPool[j].ID == item.ID)
                 {
                     listID.Add(j);
                     listType.Add(item.taskType);
@@ -399,14 +399,14 @@ public class TaskManager : MonoBehaviour
             }
         }
 
-        int count = TasksAll.Length;
+        int count = TasksPool.Length;
         int rIndex = UnityEngine.Random.Range(0, count);
         // Needs a type unused by the tasks on the list, or the loop never ends.
-        for (TaskType rType = TasksAll[rIndex].taskType; listType.Contains(rType) || listID.Contains(rIndex); rType = TasksAll[rIndex].taskType)
+        for (TaskType rType = TasksPool[rIndex].taskType; listType.Contains(rType) || listID.Contains(rIndex); rType = TasksPool[rIndex].taskType)
         {
             rIndex = UnityEngine.Random.Range(0, count);
         }
-        TasksExc[index] = TasksAll[rIndex];
+        TasksExc[index] = TasksPool[rIndex];
         TasksExc[index].count = 0;
         TasksExc[index].isFinish = false;
         TasksExc[index].isReceive = false;
